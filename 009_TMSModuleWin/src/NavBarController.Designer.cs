@@ -1,0 +1,25 @@
+namespace TMS.Module.Win
+{
+    partial class NavBarController
+    {
+        /// <summary>
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components;
+
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            // 
+            // NavBarController
+            // 
+            this.Activated += new System.EventHandler(this.NavBarController_Activated);
+        }
+        #endregion
+    }
+}
