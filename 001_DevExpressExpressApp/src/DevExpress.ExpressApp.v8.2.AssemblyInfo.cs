@@ -3,6 +3,9 @@ using System.Resources;
 
 namespace DevExpress.ExpressApp
 {
+    /// <summary>
+    /// Const values are compiled into callers, so rebuild dependents after changing any.
+    /// </summary>
     internal class AssemblyInfo
     {
         public const string VersionSuffix = ".v8.2";

@@ -57,13 +57,13 @@ namespace TMS.Module.EmployeeProfile {
         }
 
         /// <summary>
-        /// New records start at Level0, so an unrated competence means the lowest level rather than
+        /// New records start at Beginner, so an unrated competence means the lowest level rather than
         /// an empty value.
         /// </summary>
         public override void AfterConstruction()
         {
             base.AfterConstruction();
-            CompetenceLevel = CompetenceLevel.Level0;
+            CompetenceLevel = CompetenceLevel.Beginner;
         }
     }
 }

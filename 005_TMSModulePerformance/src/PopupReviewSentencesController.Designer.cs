@@ -26,7 +26,7 @@ namespace TMS.Module.Performance {
             // 
             // PopupReviewSentencesController
             //
-            this.TargetViewType = DevExpress.ExpressApp.ViewType.ListView;
+            this.TargetViewType = DevExpress.ExpressApp.ViewType.DetailView;
             this.Activated += new System.EventHandler(this.PopupReviewSentencesController_Activated);
         }
     }

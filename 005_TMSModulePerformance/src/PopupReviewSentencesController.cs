@@ -47,7 +47,7 @@ namespace TMS.Module.Performance
                 appraisalResult.Comments += reviewSentence.Sentence;
             }
             // temporary solution: need to redesign RecordEdit view to use popup windows
-            DetailViewItem item = ((DetailView)View).FindItem("ReviewerComments");
+            DetailViewItem item = ((DetailView)View).FindItem("Comments");
             ((PropertyEditor)item).ReadValue();
             // In view mode there is no Save button, so the change is committed here.
             if (View is DetailView &&

@@ -6,7 +6,6 @@ using DevExpress.ExpressApp.Actions;
 using DevExpress.ExpressApp.Win;
 using TMS.Module.Recruitment;
 using System.Reflection;
-using TMS.Module.EmployeeProfile.Setting;
 using DevExpress.ExpressApp.Win.Editors;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;

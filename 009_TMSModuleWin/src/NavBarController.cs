@@ -20,7 +20,6 @@ using DevExpress.XtraGrid.Views.Grid;
 using System.Reflection;
 using DevExpress.Persistent.Base.General;
 using DevExpress.Xpo;
-using TMS.Recruitment.Module.BusinessObjects;
 using DevExpress.ExpressApp.Win.Editors;
 using TMS.Module.Recruitment;
 using DevExpress.XtraNavBar;

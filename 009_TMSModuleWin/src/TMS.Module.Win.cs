@@ -2,7 +2,6 @@ using System.ComponentModel;
 using DevExpress.ExpressApp;
 using DevExpress.Xpo;
 using DevExpress.Persistent.Base;
-using TMS.Module.GeneralSetup;
 using TMS.Module.EmployeeProfile;
 using TMS.Module.Performance;
 using DevExpress.ExpressApp.Actions;
