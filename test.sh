@@ -5,8 +5,9 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build TMS.sln -nologo -v q -clp:ErrorsOnly || { echo "0 passed, 1 failed"; exit 1; }
 RUNNER=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
-run() { mono "$RUNNER" bin/TMS.Tests/TMS.Tests.dll -noshadow -parallel none -xml bin/test-results.xml; }
-if [ -z "$DISPLAY" ]; then export -f run; export RUNNER; xvfb-run -a bash -c run; else run; fi
+XVFB=(); [ -z "$DISPLAY" ] && XVFB=(xvfb-run -a -s "-screen 0 1280x900x24")
+rm -f bin/test-results.xml
+"${XVFB[@]}" mono "$RUNNER" bin/TMS.Tests/TMS.Tests.dll -noshadow -parallel none -xml bin/test-results.xml
 rc=$?
 python3 - <<'PY'
 import xml.etree.ElementTree as ET

@@ -32,18 +32,6 @@ namespace TMS.Module.Recruitment {
         Submitted,
     }
 
-    public enum OwnershipType {
-        Company,
-        Individual
-    }
-
-    public enum PayFrequency {
-        Weekly,
-        BiWeekly,
-        SemiMonthly,
-        Monthly
-    }
-
     public enum ReferralPaymentStatus {
         Pending,
         Paid,

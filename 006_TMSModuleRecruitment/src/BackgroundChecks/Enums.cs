@@ -1,6 +1,12 @@
 namespace TMS.Module.Recruitment.BackgroundChecks {
     using System.ComponentModel;
 
+    public enum MediaType {
+        Text,
+        WebAddress,
+        EmailAddress
+    }
+
     /// <summary>
     /// Stored as integers; add new results at the end to keep saved values meaningful.
     /// </summary>

@@ -1,0 +1,10 @@
+namespace TMS.Module.EmployeeProfile
+{
+    public enum MaritalStatus
+    {
+        Single,
+        Married,
+        Divorced,
+        Widowed
+    }
+}

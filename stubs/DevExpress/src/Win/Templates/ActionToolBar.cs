@@ -1,0 +1,101 @@
+// Stand-in for DevExpress.ExpressApp.Win.Templates.ActionControls: a tool bar of a frame's visible actions, grouped by category.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.ExpressApp.Actions;
+using DevExpress.ExpressApp.Win.Utils;
+
+namespace DevExpress.ExpressApp.Win.Templates.ActionControls {
+    internal class ActionToolBar : ToolStrip {
+        private static readonly string[] CategoryOrder = { "ObjectsCreation", "Save", "Edit", "RecordEdit", "View", "Reports", "Tools", "About" };
+        private readonly Frame frame;
+        private bool pending;
+
+        public ActionToolBar(Frame frame) {
+            this.frame = frame;
+            GripStyle = ToolStripGripStyle.Hidden;
+            ImageScalingSize = new System.Drawing.Size(16, 16);
+            frame.ActionsChanged += OnActionsChanged;
+            frame.ViewChanged += OnActionsChanged;
+            Rebuild();
+        }
+
+        // Categories in the usual order (others after, uncategorised last), actions in controller order within each.
+        internal static IList<ActionBase> Ordered(IEnumerable<ActionBase> actions) {
+            return actions.Select((a, i) => new { a, i }).OrderBy(x => Rank(x.a.Category)).ThenBy(x => x.i).Select(x => x.a).ToList();
+        }
+        private static int Rank(string category) {
+            if (string.IsNullOrEmpty(category)) return CategoryOrder.Length + 1;
+            int index = Array.IndexOf(CategoryOrder, category);
+            return index < 0 ? CategoryOrder.Length : index;
+        }
+
+        // Rebuilt after the current click has finished (an action may change the actions while it runs).
+        private void OnActionsChanged(object sender, EventArgs e) {
+            if (!IsHandleCreated || IsDisposed) {
+                if (!IsDisposed) Rebuild();
+                return;
+            }
+            if (pending) return;
+            pending = true;
+            BeginInvoke(new MethodInvoker(delegate { pending = false; if (!IsDisposed) Rebuild(); }));
+        }
+
+        // No SuspendLayout here: Mono then sizes the new items too small.
+        internal void Rebuild() {
+            Items.Clear();
+            string category = null;
+            foreach (ActionBase action in Ordered(frame.VisibleActions)) {
+                string current = action.Category ?? string.Empty;
+                if (category != null && current != category) Items.Add(new ToolStripSeparator());
+                category = current;
+                Items.Add(CreateItem(action));
+            }
+        }
+
+        private static ToolStripItem CreateItem(ActionBase action) {
+            string caption = string.IsNullOrEmpty(action.Caption) ? action.Id : action.Caption;
+            SingleChoiceAction choice = action as SingleChoiceAction;
+            if (choice != null) {
+                ToolStripDropDownButton button = new ToolStripDropDownButton(caption, WinImages.Placeholder(16));
+                foreach (ChoiceActionItem item in choice.Items) {
+                    ChoiceActionItem current = item;
+                    ToolStripMenuItem menuItem = new ToolStripMenuItem(item.Caption);
+                    menuItem.Checked = choice.SelectedItem == item;
+                    menuItem.Click += delegate { Run(delegate { choice.DoExecute(current); }); };
+                    button.DropDownItems.Add(menuItem);
+                }
+                if (choice.SelectedItem != null) button.Text = caption + ": " + choice.SelectedItem.Caption;
+                button.ToolTipText = action.ToolTip;
+                return button;
+            }
+            ToolStripButton simple = new ToolStripButton(caption, WinImages.Placeholder(16));
+            simple.Name = action.Id;
+            simple.ToolTipText = action.ToolTip ?? caption;
+            simple.Click += delegate { Run(delegate { Execute(action); }); };
+            return simple;
+        }
+
+        internal static void Execute(ActionBase action) {
+            if (action is SimpleAction) ((SimpleAction)action).DoExecute();
+            else if (action is PopupWindowShowAction) ((PopupWindowShowAction)action).ShowPopupWindow();
+        }
+
+        private static void Run(MethodInvoker action) {
+            try {
+                action();
+            } catch (Exception e) {
+                WinApplication.ShowMessage(e.Message);
+            }
+        }
+
+        protected override void Dispose(bool disposing) {
+            if (disposing) {
+                frame.ActionsChanged -= OnActionsChanged;
+                frame.ViewChanged -= OnActionsChanged;
+            }
+            base.Dispose(disposing);
+        }
+    }
+}
