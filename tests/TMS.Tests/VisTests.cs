@@ -104,6 +104,19 @@ namespace TMS.Tests {
         }
 
         [Fact]
+        public void WizardEditsTheSeriesSorting() {
+            EmployeeRatingByRegion analysis;
+            ChartControl chart = OpenAnalysisChart(app.CreateObjectSpace(), out analysis);
+            using (DevExpress.XtraCharts.Wizard.ChartWizard wizard = new DevExpress.XtraCharts.Wizard.ChartWizard(chart)) {
+                Assert.Contains("Rating", wizard.ValueBox.Items.Cast<string>());
+                Assert.Equal("Ascending", wizard.SortingBox.SelectedItem);
+                wizard.SortingBox.SelectedItem = "Descending";
+                wizard.Apply();
+            }
+            Assert.Equal(new[] { "John Nilsen", "Mary Tellitson" }, Points(chart).Select(p => p.Key));
+        }
+
+        [Fact]
         public void RotatedReversedChartDrawsTheLowestRatingOnTopAndProportionally() {
             EmployeeRatingByRegion analysis;
             ChartControl chart = OpenAnalysisChart(app.CreateObjectSpace(), out analysis);

@@ -3,6 +3,7 @@ using System;
 using System.Windows.Forms;
 using DevExpress.ExpressApp.Editors;
 using DevExpress.ExpressApp.Win.Editors;
+using DevExpress.ExpressApp.Win.SystemModule;
 using DevExpress.ExpressApp.Win.Templates;
 using DevExpress.Xpo.Metadata;
 
@@ -51,7 +52,7 @@ namespace DevExpress.ExpressApp.Win {
         // The main window shows the first navigation item of its nav bar, then runs until it closes.
         protected internal override void ShowWindow(Window window) {
             if (window.IsMain) {
-                MainForm = new MainForm(this, window);
+                MainForm = new MainForm(window);
                 string first = MainForm.FirstNavigationViewId;
                 if (first != null && (window.View == null || window.View.Id != first)) ShowNavigationItem(first);
                 window.SetTemplate(MainForm);
@@ -66,10 +67,12 @@ namespace DevExpress.ExpressApp.Win {
         }
 
         protected internal override void ShowPopupWindow(Window popup) {
+            foreach (Controller controller in popup.Controllers) {
+                if (controller is WinDetailViewController) ((WinDetailViewController)controller).UpdateWindowKind();
+            }
             using (PopupForm form = new PopupForm(popup)) {
                 popup.SetTemplate(form);
-                if (MainForm != null && MainForm.Visible) form.ShowDialog(Form.ActiveForm ?? MainForm);
-                else form.ShowDialog();
+                NestedDetailForm.ShowModal(form);
             }
         }
 
@@ -77,13 +80,14 @@ namespace DevExpress.ExpressApp.Win {
             return WinPropertyEditor.Create(objectType, info, member);
         }
 
-        // Re-reads the main window's root list view in a fresh object space (unless it has unsaved changes), keeping the selection.
+        // Re-shows the main window's navigation item in a fresh object space (unless it has unsaved changes), keeping the selection.
         internal void RefreshMainView() {
             ListView view = MainWindow == null ? null : MainWindow.View as ListView;
             if (view == null || !view.IsRoot || view.ObjectSpace.IsModified) return;
             object[] keys = new object[view.SelectedObjects.Count];
             for (int i = 0; i < keys.Length; i++) keys[i] = view.ObjectSpace.Session.GetKeyValue(view.SelectedObjects[i]);
-            ListView fresh = ShowNavigationItem(view.Id);
+            DevExpress.XtraNavBar.NavBarItem link = MainForm == null ? null : MainForm.NavBar.SelectedItem;
+            ListView fresh = ShowNavigationItem(link == null ? view.Id : (string)link.Tag);
             ListViewControl control = MainForm == null ? null : MainForm.ViewControl as ListViewControl;
             if (control == null || control.Grid == null || keys.Length == 0) return;
             foreach (object key in keys) {

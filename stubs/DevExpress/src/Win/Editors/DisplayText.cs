@@ -7,7 +7,7 @@ using DevExpress.Xpo.Metadata;
 
 namespace DevExpress.ExpressApp.Win.Editors {
     internal static class DisplayText {
-        // A persistent object reads as its default property (else its key); dates without time as dates.
+        // A persistent object reads as its default property (else its Name, else class and key); dates without time as dates.
         public static string Of(object value) {
             if (value == null) return string.Empty;
             XPBaseObject persistent = value as XPBaseObject;
@@ -15,6 +15,9 @@ namespace DevExpress.ExpressApp.Win.Editors {
                 XPMemberInfo member = persistent.ClassInfo.DefaultMember;
                 object shown = member == null ? null : member.GetValue(persistent);
                 if (shown != null && !(shown is XPBaseObject && shown == value)) return Of(shown);
+                XPMemberInfo name = member == null ? persistent.ClassInfo.FindMember("Name") : null;
+                string text = name == null ? null : name.GetValue(persistent) as string;
+                if (!string.IsNullOrEmpty(text)) return text;
                 return string.Format("{0} ({1})", ModelCaption(value.GetType()), persistent.Session.GetKeyValue(persistent));
             }
             if (value is DateTime) {

@@ -83,10 +83,22 @@ namespace DevExpress.ExpressApp.Win.Editors {
                     Rows[index].Tag = item;
                     Rows[index].Selected = selected.Contains(item);
                 }
+                FitColumns();
             } finally {
                 filling = false;
             }
             OnItemSelectionChanged();
+        }
+
+        // Each column as wide as its header and its first rows' texts, within limits.
+        private void FitColumns() {
+            foreach (DataGridViewColumn column in Columns) {
+                int width = TextRenderer.MeasureText(column.HeaderText, Font).Width;
+                for (int i = 0; i < Rows.Count && i < 200; i++) {
+                    width = Math.Max(width, TextRenderer.MeasureText((string)Rows[i].Cells[column.Index].Value ?? string.Empty, Font).Width);
+                }
+                column.Width = Math.Max(60, Math.Min(320, width + 16));
+            }
         }
 
         // A dotted member path read through the XPO metadata (any visibility) or the component model.

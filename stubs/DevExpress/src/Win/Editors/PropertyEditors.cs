@@ -21,10 +21,18 @@ namespace DevExpress.ExpressApp.Win.Editors {
         internal virtual bool FullWidth { get { return false; } }
         protected Type ValueType { get { return Nullable.GetUnderlyingType(MemberDescriptor.MemberType) ?? MemberDescriptor.MemberType; } }
 
+        // While this editor writes (and ImmediatePostData re-reads the others) it does not re-read itself.
         protected void OnControlValueChanged() {
-            if (!reading && !Equals(GetControlValueCore(), PropertyValue)) WriteValue();
+            if (reading || Equals(GetControlValueCore(), PropertyValue)) return;
+            reading = true;
+            try {
+                WriteValue();
+            } finally {
+                reading = false;
+            }
         }
         protected override void ReadValueCore() {
+            if (reading) return;
             reading = true;
             try {
                 ReadControl();
@@ -196,7 +204,12 @@ namespace DevExpress.ExpressApp.Win.Editors {
             Box.Enabled = AllowEdit;
         }
         internal void Select(object value) {
-            foreach (ChoiceItem item in Box.Items) if (Equals(item.Value, value)) Box.SelectedItem = item;
+            foreach (ChoiceItem item in Box.Items) {
+                if (Equals(item.Value, value)) {
+                    Box.SelectedItem = item;
+                    return;
+                }
+            }
         }
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for DevExpress.ExpressApp.Win.Editors: the controls of list views (grid or tree) and detail views (label + editor).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
@@ -34,8 +35,10 @@ namespace DevExpress.ExpressApp.Win.Editors {
                 Grid = new ObjectGrid();
                 Grid.ItemSelectionChanged += delegate { view.SetSelectedObjects(Grid.SelectedItems); };
                 Grid.ItemOpened += delegate { foreach (object item in Grid.SelectedItems) { Open(item); break; } };
+                // Loading may switch the view to its current variant (new columns), so columns come after it.
+                IEnumerable collection = view.CollectionSource.Collection;
                 Grid.SetColumns(ObjectGrid.ColumnsOf(view.Application, view.Columns, view.ObjectType));
-                Grid.SetList(view.CollectionSource.Collection);
+                Grid.SetList(collection);
                 Controls.Add(Grid);
                 view.InfoChanged += OnInfoChanged;
             }
@@ -63,6 +66,8 @@ namespace DevExpress.ExpressApp.Win.Editors {
     // A detail view: a label and an editor per property; collections (and other full-width editors) in tabs below.
     internal class DetailViewControl : Panel {
         private readonly DetailView view;
+        // The height the properties need when there are no tabs (0 with tabs: they take what there is).
+        internal int PreferredHeight { get; private set; }
 
         public DetailViewControl(DetailView view) {
             this.view = view;
@@ -113,10 +118,12 @@ namespace DevExpress.ExpressApp.Win.Editors {
             scroll.AutoScroll = true;
             scroll.Dock = DockStyle.Fill;
             scroll.Controls.Add(table);
+            PreferredHeight = table.PreferredSize.Height + 12;
             if (tabs.TabPages.Count == 0) {
                 Controls.Add(scroll);
                 return;
             }
+            PreferredHeight = 0;
             SplitContainer split = new SplitContainer();
             split.Orientation = Orientation.Horizontal;
             split.Dock = DockStyle.Fill;

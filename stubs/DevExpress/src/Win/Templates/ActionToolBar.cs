@@ -11,6 +11,8 @@ namespace DevExpress.ExpressApp.Win.Templates.ActionControls {
         private static readonly string[] CategoryOrder = { "ObjectsCreation", "Save", "Edit", "RecordEdit", "View", "Reports", "Tools", "About" };
         private readonly Frame frame;
         private bool pending;
+        // Popups show only the actions of their view's controllers.
+        internal bool ViewActionsOnly;
 
         public ActionToolBar(Frame frame) {
             this.frame = frame;
@@ -42,16 +44,23 @@ namespace DevExpress.ExpressApp.Win.Templates.ActionControls {
             BeginInvoke(new MethodInvoker(delegate { pending = false; if (!IsDisposed) Rebuild(); }));
         }
 
-        // No SuspendLayout here: Mono then sizes the new items too small.
+        // Mono sizes new items too small when they are added under a suspended layout; PerformLayout re-measures them.
         internal void Rebuild() {
             Items.Clear();
             string category = null;
             foreach (ActionBase action in Ordered(frame.VisibleActions)) {
+                if (ViewActionsOnly && !(action.Controller is ViewController)) continue;
                 string current = action.Category ?? string.Empty;
                 if (category != null && current != category) Items.Add(new ToolStripSeparator());
                 category = current;
                 Items.Add(CreateItem(action));
             }
+            PerformLayout();
+        }
+
+        protected override void OnHandleCreated(EventArgs e) {
+            base.OnHandleCreated(e);
+            OnActionsChanged(this, e);
         }
 
         private static ToolStripItem CreateItem(ActionBase action) {

@@ -74,6 +74,12 @@ namespace DevExpress.ExpressApp.Win.Templates {
             CloseWindow();
         }
 
+        // A form disposed without closing (never shown) closes its window too.
+        protected override void Dispose(bool disposing) {
+            if (disposing) CloseWindow();
+            base.Dispose(disposing);
+        }
+
         protected void CloseWindow() {
             if (closed) return;
             closed = true;
@@ -89,14 +95,14 @@ namespace DevExpress.ExpressApp.Win.Templates {
     internal class MainForm : WindowForm {
         internal readonly NavBarControl NavBar = new NavBarControl();
         private bool shown;
-        private XafApplication application { get { return Window.Application; } }
+        private XafApplication App { get { return Window.Application; } }
 
-        public MainForm(XafApplication application, Window window) : base(window) {
+        public MainForm(Window window) : base(window) {
             Size = new Size(1200, 820);
             FillNavBar();
             NavBar.LinkClicked += delegate(object sender, NavBarLinkEventArgs e) {
                 try {
-                    application.ShowNavigationItem((string)e.Item.Tag);
+                    App.ShowNavigationItem((string)e.Item.Tag);
                 } catch (Exception ex) {
                     WinApplication.ShowMessage(ex.Message);
                 }
@@ -118,7 +124,7 @@ namespace DevExpress.ExpressApp.Win.Templates {
 
         protected override string Title {
             get {
-                string name = string.IsNullOrEmpty(application.ApplicationName) ? "XAF Application" : application.ApplicationName;
+                string name = string.IsNullOrEmpty(App.ApplicationName) ? "XAF Application" : App.ApplicationName;
                 string view = base.Title;
                 return view.Length == 0 ? name : view + " - " + name;
             }
@@ -126,9 +132,9 @@ namespace DevExpress.ExpressApp.Win.Templates {
 
         // Groups ordered by the module that holds most of their classes (the stand-in's own classes last).
         private void FillNavBar() {
-            DictionaryNode navigation = application.Model.RootNode.FindChildNode("NavigationItems");
+            DictionaryNode navigation = App.Model.RootNode.FindChildNode("NavigationItems");
             if (navigation == null) return;
-            List<Assembly> assemblies = application.Modules.Select(m => m.GetType().Assembly).Distinct().ToList();
+            List<Assembly> assemblies = App.Modules.Select(m => m.GetType().Assembly).Distinct().ToList();
             assemblies.Remove(typeof(XafApplication).Assembly);
             var groups = navigation.ChildNodes.Select((group, index) => new { group, index, rank = GroupRank(group, assemblies) })
                 .OrderBy(g => g.rank).ThenBy(g => g.index);
@@ -147,8 +153,8 @@ namespace DevExpress.ExpressApp.Win.Templates {
         private int GroupRank(DictionaryNode group, List<Assembly> assemblies) {
             Dictionary<int, int> counts = new Dictionary<int, int>();
             foreach (DictionaryNode item in group.ChildNodes) {
-                DictionaryNode view = application.Model.RootNode.GetChildNode("Views").FindChildNode("ListView", "ID", item.GetAttributeValue("ViewID"));
-                Type type = view == null ? null : application.GetViewObjectType(view);
+                DictionaryNode view = App.Model.RootNode.GetChildNode("Views").FindChildNode("ListView", "ID", item.GetAttributeValue("ViewID"));
+                Type type = view == null ? null : App.GetViewObjectType(view);
                 int rank = type == null || !assemblies.Contains(type.Assembly) ? int.MaxValue : assemblies.IndexOf(type.Assembly);
                 int count;
                 counts.TryGetValue(rank, out count);
@@ -185,13 +191,18 @@ namespace DevExpress.ExpressApp.Win.Templates {
                 shown = true;
                 return;
             }
-            ((WinApplication)application).RefreshMainView();
+            ((WinApplication)App).RefreshMainView();
         }
     }
 
     // A view in its own window: closing with unsaved changes asks whether to save them.
     internal class ViewForm : WindowForm {
-        public ViewForm(Window window) : base(window) { }
+        public ViewForm(Window window) : base(window) {
+            DetailViewControl detail = ViewControl as DetailViewControl;
+            if (detail != null && detail.PreferredHeight > 0) {
+                Size = new Size(800, Math.Min(Height, Math.Max(240, detail.PreferredHeight + ToolBar.Height + 48)));
+            }
+        }
 
         protected override void OnFormClosing(FormClosingEventArgs e) {
             base.OnFormClosing(e);
@@ -210,6 +221,8 @@ namespace DevExpress.ExpressApp.Win.Templates {
 
         public PopupForm(Window popup) : base(popup) {
             Size = new Size(820, 560);
+            ToolBar.ViewActionsOnly = true;
+            ToolBar.Rebuild();
             FlowLayoutPanel buttons = new FlowLayoutPanel();
             buttons.Dock = DockStyle.Bottom;
             buttons.FlowDirection = FlowDirection.RightToLeft;
@@ -256,12 +269,23 @@ namespace DevExpress.ExpressApp.Win.Templates {
             using (NestedDetailForm form = new NestedDetailForm()) {
                 form.Text = (isNew ? "New " : string.Empty) + view.Caption;
                 form.Size = new Size(820, 560);
-                form.StartPosition = FormStartPosition.CenterParent;
                 form.ShowInTaskbar = false;
                 form.Controls.Add(new DetailViewControl(view));
                 form.Controls.Add(DialogButtons(form, isNew));
-                return form.ShowDialog() == DialogResult.OK;
+                return ShowModal(form) == DialogResult.OK;
             }
+        }
+
+        // Modal over the active form, centred on it.
+        internal static DialogResult ShowModal(Form form) {
+            Form owner = Form.ActiveForm;
+            if (owner == null || owner == form || !owner.Visible) {
+                form.StartPosition = FormStartPosition.CenterScreen;
+                return form.ShowDialog();
+            }
+            form.StartPosition = FormStartPosition.Manual;
+            form.Location = new Point(Math.Max(0, owner.Left + (owner.Width - form.Width) / 2), Math.Max(0, owner.Top + (owner.Height - form.Height) / 2));
+            return form.ShowDialog(owner);
         }
 
         internal static FlowLayoutPanel DialogButtons(Form form, bool withCancel) {
@@ -291,7 +315,6 @@ namespace DevExpress.ExpressApp.Win.Templates {
             using (ObjectPickerForm form = new ObjectPickerForm()) {
                 form.Text = title;
                 form.Size = new Size(700, 480);
-                form.StartPosition = FormStartPosition.CenterParent;
                 form.ShowInTaskbar = false;
                 ObjectGrid grid = new ObjectGrid();
                 grid.SetColumns(ObjectGrid.DefaultColumns(application, type));
@@ -299,7 +322,7 @@ namespace DevExpress.ExpressApp.Win.Templates {
                 grid.ItemOpened += delegate { form.DialogResult = DialogResult.OK; };
                 form.Controls.Add(grid);
                 form.Controls.Add(NestedDetailForm.DialogButtons(form, true));
-                return form.ShowDialog() == DialogResult.OK ? grid.SelectedItems : null;
+                return NestedDetailForm.ShowModal(form) == DialogResult.OK ? grid.SelectedItems : null;
             }
         }
     }
