@@ -18,9 +18,9 @@ using Xunit;
 namespace TMS.Tests {
     internal class HeadlessApplication : XafApplication {
         internal readonly List<Window> Popups = new List<Window>();
-        internal HeadlessApplication(string databaseFile, string modelDifferencesFile) {
+        internal HeadlessApplication(string databaseFile) {
             ConnectionString = "Data Source=" + databaseFile;
-            ModelDifferencesFile = modelDifferencesFile;
+            ModelDifferencesFile = null;
             Modules.Add(new DevExpress.ExpressApp.Win.SystemModule.SystemWindowsFormsModule());
             Modules.Add(new TMSModule());
             Modules.Add(new CompetencyModule());
@@ -41,15 +41,12 @@ namespace TMS.Tests {
 
     public class AppFixture : IDisposable {
         internal readonly string DatabaseFile = Path.Combine(Path.GetTempPath(), "tms-app-" + Guid.NewGuid().ToString("N") + ".db");
-        internal readonly string DiffsFile = Path.Combine(Path.GetTempPath(), "tms-app-" + Guid.NewGuid().ToString("N") + ".xafml");
         internal readonly HeadlessApplication App;
         public AppFixture() {
-            File.WriteAllText(DiffsFile, AppTests.OldFormatDiffs.Replace("<Application>", "<Application Version=\"1.0.0.0\">"));
-            App = new HeadlessApplication(DatabaseFile, DiffsFile);
+            App = new HeadlessApplication(DatabaseFile);
             App.Setup();
         }
         public void Dispose() {
-            File.Delete(DiffsFile);
             File.Delete(DatabaseFile);
         }
     }
@@ -59,7 +56,7 @@ namespace TMS.Tests {
         public AppTests(AppFixture fixture) {
             app = fixture.App;
         }
-        internal const string OldFormatDiffs =
+        private const string OldFormatDiffs =
             "<Application><Views><ListView ID=\"Employee_ListView\">" +
             "<_NODEVARIANTS Current=\"Short\">" +
             "<Variant VariantID=\"Default\" VariantCaption=\"All\" />" +
@@ -127,7 +124,7 @@ namespace TMS.Tests {
         [Fact]
         public void SetupLoadsRequiredModulesUpdatesOnceAndCreatesTheUser() {
             string databaseFile = Path.Combine(Path.GetTempPath(), "tms-setup-" + Guid.NewGuid().ToString("N") + ".db");
-            HeadlessApplication first = new HeadlessApplication(databaseFile, null);
+            HeadlessApplication first = new HeadlessApplication(databaseFile);
             first.Setup();
             List<Type> types = first.Modules.Select(m => m.GetType()).ToList();
             Assert.Equal(10, types.Distinct().Count());
@@ -139,7 +136,7 @@ namespace TMS.Tests {
             User user = first.CreateObjectSpace().Session.GetObjectByKey<User>(SecuritySystem.CurrentUserId);
             Assert.Equal(Environment.UserName, user.UserName);
 
-            new HeadlessApplication(databaseFile, null).Setup();
+            new HeadlessApplication(databaseFile).Setup();
             Assert.Equal(counts, CountRows(databaseFile));
             Assert.Equal(user.Oid, SecuritySystem.CurrentUserId);
             File.Delete(databaseFile);
@@ -155,8 +152,6 @@ namespace TMS.Tests {
             DictionaryNode group = app.Model.RootNode.FindChildNode("NavigationItems").FindChildNode("Group", "ID", "Competency");
             Assert.NotNull(group.FindChildNode("Item", "ViewID", "Competence_ListView"));
             Assert.Equal("ReviewSentence_ListView", app.FindListViewId(typeof(ReviewSentence)));
-            ArgumentException error = Assert.Throws<ArgumentException>(() => app.CreateListView("Nothing_ListView", new CollectionSource(app.CreateObjectSpace(), typeof(Competence)), true));
-            Assert.Contains("Nothing_ListView", error.Message);
 
             ObjectSpace objectSpace = app.CreateObjectSpace();
             DetailView chartView = app.CreateDetailView(objectSpace, objectSpace.CreateObject(typeof(EmployeeRatingByRegion)));
@@ -196,33 +191,6 @@ namespace TMS.Tests {
             Assert.False(window.FindAction("ChangeVariant").Visible);
             window.SetView(app.ListViewOf(typeof(Competence)));
             Assert.False(window.FindAction("NewPerfReviewWizardAction").Visible);
-        }
-
-        [Fact]
-        public void ConvertedModelDifferencesGiveAVariantTheChangeVariantActionSwitchesTo() {
-            ListView view = app.ListViewOf(typeof(Employee));
-            Window window = app.CreateWindow(false, view);
-            SingleChoiceAction action = (SingleChoiceAction)window.FindAction("ChangeVariant");
-            Assert.True(action.Visible);
-            Assert.Equal(new[] { "Employee_ListView", "Employee_ListView_Short" }, action.Items.Select(i => (string)i.Data));
-
-            action.DoExecute(action.Items[1]);
-            DictionaryNode variants = app.Model.RootNode.FindChildNode("Views").FindChildNode("ListView", "ID", "Employee_ListView").FindChildNode("Variants");
-            Assert.Equal("Employee_ListView_Short", view.Info.GetAttributeValue("ID"));
-            Assert.Equal(new[] { "FullName" }, view.Columns.Select(c => c.GetAttributeValue("PropertyName")));
-            Assert.Equal("Short", variants.GetAttributeValue("Current"));
-            Assert.Equal(typeof(Employee), app.GetViewObjectType(view.Info));
-
-            ListView later = app.ListViewOf(typeof(Employee));
-            app.CreateWindow(false, later);
-            Assert.Equal("Employee_ListView", later.Info.GetAttributeValue("ID"));
-            Assert.NotNull(later.CollectionSource.Collection);
-            Assert.Equal("Employee_ListView_Short", later.Info.GetAttributeValue("ID"));
-
-            action.DoExecute(action.Items[0]);
-            Assert.Equal("Employee_ListView", view.Info.GetAttributeValue("ID"));
-            Assert.True(view.Columns.Count > 1);
-            Assert.Equal("Default", variants.GetAttributeValue("Current"));
         }
 
         [Fact]

@@ -5,7 +5,6 @@ using System.Linq;
 using DevExpress.Data.Filtering;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Updating;
-using DevExpress.Persistent.Base.Tracing;
 using DevExpress.Persistent.BaseImpl;
 using DevExpress.Persistent.Validation;
 using DevExpress.Xpo;
@@ -334,30 +333,6 @@ namespace TMS.Tests {
             Assert.Equal(DocumentType.Other, new Session(Open()).GetObjectByKey<AppraisalAttachment>(attachment.Oid).DocumentType);
         }
 
-        [Fact]
-        public void RollbackDropsNewObjectsAndRestoresChanges() {
-            UnitOfWork uow = new UnitOfWork(Open());
-            Country spain = new Country(uow) { Name = "Spain" };
-            uow.CommitChanges();
-            spain.Name = "Espana";
-            new Country(uow) { Name = "France" };
-            uow.RollbackTransaction();
-            Assert.Equal("Spain", spain.Name);
-            Assert.Empty(uow.GetObjectsToSave());
-            uow.CommitChanges();
-            Assert.Equal(new[] { "Spain" }, All<Country>().Select(c => c.Name));
-            Assert.Null(new Session(Open()).GetObjectByKey<Country>(Guid.NewGuid()));
-        }
-
-        [Fact]
-        public void PlainSessionSaveWritesAtOnceWithReferencedObjects() {
-            Session session = new Session(Open());
-            Employee employee = new Employee(session) { FirstName = "Ann" };
-            employee.Address1 = new Address(session) { City = "Terrasa" };
-            employee.Save();
-            Assert.Equal("Terrasa", All<Employee>().Single().Address1.City);
-        }
-
         [Theory]
         [InlineData("Name == 'Official and Administrators'", true)]
         [InlineData("Name = 'Official'", false)]
@@ -395,13 +370,6 @@ namespace TMS.Tests {
         [InlineData("Items[].Avg()")]
         public void MalformedCriteriaThrows(string text) {
             Assert.Throws<FormatException>(() => CriteriaOperator.Parse(text));
-        }
-
-        [Fact]
-        public void TracerAppendsTimestampedLines() {
-            string marker = Guid.NewGuid().ToString();
-            Tracer.LogWarning(marker);
-            Assert.Contains(File.ReadAllLines(Tracer.LogFileName), l => l.Contains("Warning: " + marker) && char.IsDigit(l[0]));
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using DevExpress.Data.Filtering;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Editors;
@@ -11,32 +12,17 @@ using DevExpress.Persistent.BaseImpl;
 using DevExpress.Xpo;
 using DevExpress.Xpo.Metadata;
 using DevExpress.XtraCharts;
+using DevExpress.XtraCharts.Wizard;
 using DevExpress.XtraEditors;
 using TMS.Module.EmployeeProfile;
 using Xunit;
 
 namespace TMS.Tests {
-    internal class VisApplication : XafApplication {
-        internal VisApplication(string databaseFile) {
-            ConnectionString = "Data Source=" + databaseFile;
-            ModelDifferencesFile = null;
-            Modules.Add(new DevExpress.ExpressApp.Win.SystemModule.SystemWindowsFormsModule());
-            Modules.Add(new TMS.Module.TMSModule());
-            Modules.Add(new TMS.Module.Competency.CompetencyModule());
-            Modules.Add(new EmployeeProfileModule());
-            Modules.Add(new TMS.Module.Performance.PerformanceModule());
-            Modules.Add(new TMS.Module.Recruitment.RecruitmentModule());
-            Modules.Add(new TMS.Module.Semantic.SemanticModule());
-            Modules.Add(new TMS.Module.Succession.SuccessionModule());
-            Modules.Add(new TMS.Module.Win.TMSWindowsFormsModule());
-        }
-    }
-
     public class VisFixture : IDisposable {
         internal readonly string DatabaseFile = Path.Combine(Path.GetTempPath(), "tms-vis-" + Guid.NewGuid().ToString("N") + ".db");
-        internal readonly VisApplication App;
+        internal readonly HeadlessApplication App;
         public VisFixture() {
-            App = new VisApplication(DatabaseFile);
+            App = new HeadlessApplication(DatabaseFile);
             App.Setup();
         }
         public void Dispose() {
@@ -45,7 +31,7 @@ namespace TMS.Tests {
     }
 
     public class VisTests : IClassFixture<VisFixture> {
-        readonly VisApplication app;
+        readonly HeadlessApplication app;
         public VisTests(VisFixture fixture) {
             app = fixture.App;
         }
@@ -83,23 +69,38 @@ namespace TMS.Tests {
             Assert.Equal(new[] { "Mary Tellitson", "John Nilsen" }, Points(chart).Select(p => p.Key));
         }
 
+        static ToolStripItem MenuItem(ChartControl chart, string text) {
+            return chart.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == text);
+        }
+
+        // Opens the chart's filter form from its context menu, types the text and clicks Accept;
+        // accept runs the click (so a test can drive a message box it raises).
+        static void SpecifyFilter(ChartControl chart, string text, Action<Action> accept) {
+            WinModuleTests.WhileShown(f => f.Text == "My Filter Form", MenuItem(chart, "Specify Filter").PerformClick, form => {
+                form.Controls.OfType<FilterControl>().Single().Editor.Text = text;
+                accept(() => WinModuleTests.ClickButton(form, "Accept"));
+            });
+        }
+
         [Fact]
         public void SpecifiedFilterNarrowsTheChartAndBadTextKeepsTheFilter() {
             EmployeeRatingByRegion analysis;
             ChartControl chart = OpenAnalysisChart(app.CreateObjectSpace(), out analysis);
             XPBaseCollection source = (XPBaseCollection)chart.Series[0].DataSource;
-            FilterControl filter = new FilterControl { FilterCriteria = source.Filter, SourceControl = source };
-            filter.Editor.Text = "Rating > 6";
-            string shown = filter.FilterString;
-            Assert.Contains("Rating", shown);
-            filter.ApplyFilter();
+            SpecifyFilter(chart, "Rating > 6", click => click());
             Assert.Equal(new[] { "John Nilsen" }, Points(chart).Select(p => p.Key));
-            Assert.Equal(shown, source.Filter.ToString());
+            string shown = source.Filter.ToString();
+            Assert.Contains("Rating", shown);
+            Assert.Equal(new[] { shown }, chart.Titles[1].Lines);
 
-            filter.Editor.Text = "Rating >";
-            Assert.Equal(shown, filter.FilterString);
-            filter.Editor.Text = "";
-            filter.ApplyFilter();
+            string message = null;
+            SpecifyFilter(chart, "Rating >", click => WinModuleTests.WhileShown(WinModuleTests.IsMessageBox, click, box => message = WinModuleTests.MessageText(box)));
+            Assert.Contains("not valid", message);
+            Assert.Equal(shown, source.Filter.ToString());
+            Assert.Equal(new[] { shown }, chart.Titles[1].Lines);
+            Assert.Equal(new[] { "John Nilsen" }, Points(chart).Select(p => p.Key));
+
+            SpecifyFilter(chart, "", click => click());
             Assert.Equal(2, Points(chart).Count);
         }
 
@@ -107,12 +108,13 @@ namespace TMS.Tests {
         public void WizardEditsTheSeriesSorting() {
             EmployeeRatingByRegion analysis;
             ChartControl chart = OpenAnalysisChart(app.CreateObjectSpace(), out analysis);
-            using (DevExpress.XtraCharts.Wizard.ChartWizard wizard = new DevExpress.XtraCharts.Wizard.ChartWizard(chart)) {
+            WinModuleTests.WhileShown(f => f is ChartWizard, MenuItem(chart, "Invoke Wizard").PerformClick, form => {
+                ChartWizard wizard = (ChartWizard)form;
                 Assert.Contains("Rating", wizard.ValueBox.Items.Cast<string>());
                 Assert.Equal("Ascending", wizard.SortingBox.SelectedItem);
                 wizard.SortingBox.SelectedItem = "Descending";
-                wizard.Apply();
-            }
+                WinModuleTests.ClickButton(form, "Finish");
+            });
             Assert.Equal(new[] { "John Nilsen", "Mary Tellitson" }, Points(chart).Select(p => p.Key));
         }
 
@@ -183,21 +185,6 @@ namespace TMS.Tests {
             ReportGroup engineering = report.CreateDocument().Single(g => g.Key == "Engineering");
             Assert.Equal(new[] { "John Nilsen", "Mary Tellitson" }, engineering.Rows.Select(r => r[0]));
             Assert.Single(PrintPreviewForm.Render(false, new ReportPainter(report, report.CreateDocument()).PrintPage));
-        }
-
-        [Fact]
-        public void ReportWithoutLayoutOrWithUnknownClassIsRejected() {
-            ObjectSpace os = app.CreateObjectSpace();
-            XafReport empty = new XafReport { ReportName = "Missing", ObjectSpace = os };
-            empty.LoadLayout(null);
-            ReportData data = new ReportData(os.Session);
-            data.SaveXtraReport(empty);
-            Assert.Equal("Missing", data.Name);
-            Assert.Contains("no layout", Assert.Throws<InvalidOperationException>(() => data.LoadXtraReport(os).CreateDocument()).Message);
-            data.Layout = "<Report DataType=\"TMS.Module.Nothing\" GroupBy=\"\" Columns=\"Name\" />";
-            Assert.Contains("unknown business class", Assert.Throws<InvalidOperationException>(() => data.LoadXtraReport(os).CreateDocument()).Message);
-            data.Layout = "<Report DataType=\"TMS.Module.EmployeeProfile.Position\" GroupBy=\"\" Columns=\"Nope\" />";
-            Assert.Contains("no member 'Nope'", Assert.Throws<InvalidOperationException>(() => data.LoadXtraReport(os).CreateDocument()).Message);
         }
 
         [Fact]

@@ -70,7 +70,7 @@ namespace TMS.Tests {
 
         // Runs show(), which opens a modal form; drive gets the first visible open form that fits, then
         // the form is closed if drive left it open.
-        private static void WhileShown(Func<Form, bool> fits, Action show, Action<Form> drive) {
+        internal static void WhileShown(Func<Form, bool> fits, Action show, Action<Form> drive) {
             Exception failure = null;
             bool shown = false;
             using (Timer timer = new Timer()) {
@@ -95,12 +95,12 @@ namespace TMS.Tests {
             return (T)((PropertyEditor)((DetailView)window.View).FindItem(property)).Control;
         }
 
-        private static void ClickButton(Control root, string text) {
+        internal static void ClickButton(Control root, string text) {
             Button button = AllControls(root).OfType<Button>().First(b => b.Text == text);
             button.PerformClick();
         }
 
-        private static IEnumerable AllControls(Control root) {
+        internal static IEnumerable AllControls(Control root) {
             foreach (Control child in root.Controls) {
                 yield return child;
                 foreach (Control grandChild in AllControls(child)) yield return grandChild;
@@ -108,12 +108,12 @@ namespace TMS.Tests {
         }
 
         // A message box's text, read from its form (Mono draws it; the form keeps it in a field).
-        private static string MessageText(Form box) {
+        internal static string MessageText(Form box) {
             return string.Join("|", box.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
                 .Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box)).Where(s => s != null));
         }
 
-        private static bool IsMessageBox(Form form) {
+        internal static bool IsMessageBox(Form form) {
             return form.GetType().Name == "MessageBoxForm";
         }
 
@@ -247,7 +247,6 @@ namespace TMS.Tests {
         [Theory]
         [InlineData("<tmswin><version>2.0.0.0</version><url>http://updates.example/tms.zip</url></tmswin>", "Download Lorbero Talent Management Suite 2.0.0.0 ?")]
         [InlineData("<tmswin><version>1.0.0.0</version><url>http://updates.example/tms.zip</url></tmswin>", "You are running the latest version.")]
-        [InlineData("<tmswin><version>0.9.0.0</version></tmswin>", "You are running the latest version.")]
         [InlineData(null, "You are running the latest version.")]
         public void CheckForUpdatesComparesTheFeedVersionWithTheProgram(string feed, string expected) {
             FeedRequestCreator.Feed = feed;

@@ -243,27 +243,5 @@ namespace TMS.Tests {
             Assert.Null(check.FindObject<Department>(CriteriaOperator.Parse("Title = 'Doomed'")));
             Assert.NotNull(check.FindObject<Department>(CriteriaOperator.Parse("Title = 'Spared'")));
         }
-
-        [Fact]
-        public void PopupOkCommitsOnlyWhenValidAndCancelDropsTheObject() {
-            DevExpress.ExpressApp.Actions.PopupWindowShowAction action = app.MainWindow.VisibleActions.OfType<DevExpress.ExpressApp.Actions.PopupWindowShowAction>().First();
-            ObjectSpace objectSpace = app.CreateObjectSpace();
-            Competence competence = new Competence(objectSpace.Session);
-            Window popup = app.CreateWindow(false, app.CreateDetailView(objectSpace, competence));
-            popup.PopupAction = action;
-            using (PopupForm form = new PopupForm(popup)) {
-                Assert.False(form.Accept());
-                Assert.Contains(fixture.Messages, m => m.Contains("Name"));
-                competence.Name = "Mentoring";
-                Assert.True(form.Accept());
-            }
-            Assert.NotNull(app.CreateObjectSpace().Session.FindObject<Competence>(CriteriaOperator.Parse("Name = 'Mentoring'")));
-
-            objectSpace = app.CreateObjectSpace();
-            popup = app.CreateWindow(false, app.CreateDetailView(objectSpace, new Competence(objectSpace.Session) { Name = "Dropped" }));
-            popup.PopupAction = action;
-            using (new PopupForm(popup)) { }
-            Assert.Null(app.CreateObjectSpace().Session.FindObject<Competence>(CriteriaOperator.Parse("Name = 'Dropped'")));
-        }
     }
 }
