@@ -126,6 +126,19 @@ namespace TMS.Tests {
         }
 
         [Fact]
+        public void RunQueryShowsTheResultInTheOpenDetailView() {
+            ImportRdf();
+            Guid oid = SaveQuery(NamesQuery, null);
+            ObjectSpace os = fixture.App.CreateObjectSpace();
+            DetailView view = fixture.App.CreateDetailView(os, os.Session.GetObjectByKey<SparqlQuery>(oid));
+            view.CreateControls();
+
+            Run((SimpleAction)fixture.App.CreateWindow(false, view).FindAction("RunSparqlQueryAction"));
+
+            Assert.Equal(new[] { "John Nilsen", "Mary Tellitson" }, Names(((Control)view.FindItem("QueryResult").Control).Text));
+        }
+
+        [Fact]
         public void MalformedQueryShowsTheErrorAndLeavesTheResultAsItWas() {
             Guid oid = SaveQuery("SELECT ?name WHERE { ?p <http://xmlns.com/foaf/0.1/name> ?name", "earlier result");
 

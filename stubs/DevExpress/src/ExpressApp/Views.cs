@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using DevExpress.ExpressApp.Actions;
 using DevExpress.ExpressApp.Editors;
 using DevExpress.Xpo;
@@ -92,6 +93,7 @@ namespace DevExpress.ExpressApp {
 
     public class DetailView : View {
         private readonly List<DetailViewItem> items = new List<DetailViewItem>();
+        private INotifyPropertyChanged watched;
 
         internal DetailView(XafApplication application, ObjectSpace objectSpace, object obj, DictionaryNode info, Type objectType)
             : base(application, objectSpace, info, objectType) {
@@ -120,7 +122,20 @@ namespace DevExpress.ExpressApp {
             BuildItems();
         }
         internal override void OnCurrentObjectChanged() {
+            Watch(CurrentObject);
             ReadValues();
+        }
+        internal override void Detach() {
+            Watch(null);
+        }
+        // A value set in code (e.g. by an action) shows in its editor.
+        private void Watch(object obj) {
+            if (watched != null) watched.PropertyChanged -= OnObjectChanged;
+            watched = obj as INotifyPropertyChanged;
+            if (watched != null) watched.PropertyChanged += OnObjectChanged;
+        }
+        private void OnObjectChanged(object sender, PropertyChangedEventArgs e) {
+            foreach (DetailViewItem item in items) if (item.Id == e.PropertyName) item.Refresh();
         }
         private void BuildItems() {
             items.Clear();
