@@ -51,11 +51,6 @@ namespace TMS.Module.Win
             get { return pageIndex; }
         }
 
-        public int PageCount
-        {
-            get { return pages.Length; }
-        }
-
         /// <summary>
         /// Why the last Next or Finish was refused; null when it succeeded.
         /// </summary>
@@ -67,13 +62,11 @@ namespace TMS.Module.Win
         public Employee Appraisee
         {
             get { return appraiseeComboBox.SelectedItem as Employee; }
-            set { appraiseeComboBox.SelectedItem = value; }
         }
 
         public Employee Appraiser
         {
             get { return appraiserComboBox.SelectedItem as Employee; }
-            set { appraiserComboBox.SelectedItem = value; }
         }
 
         public DateTime AppraisalDate
@@ -103,13 +96,11 @@ namespace TMS.Module.Win
         public ScheduleType ScheduleType
         {
             get { return scheduleTypeComboBox.SelectedItem as ScheduleType; }
-            set { scheduleTypeComboBox.SelectedItem = value; }
         }
 
         public ReviewStatus ReviewStatus
         {
             get { return reviewStatusComboBox.SelectedItem as ReviewStatus; }
-            set { reviewStatusComboBox.SelectedItem = value; }
         }
 
         /// <summary>

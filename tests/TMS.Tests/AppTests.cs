@@ -65,7 +65,9 @@ namespace TMS.Tests {
             "</_NODEVARIANTS></ListView></Views></Application>";
 
         private static Dictionary ReadModel(string xml) {
-            return new Dictionary(new DictionaryXmlReader().ReadFromString(xml));
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, xml);
+            try { return new Dictionary(new DictionaryXmlReader().ReadFromFile(path)); } finally { File.Delete(path); }
         }
 
         [Fact]

@@ -297,7 +297,6 @@ namespace TMS.Tests {
             Assert.Contains("Name", Assert.Single(broken));
             ValidationException e = Assert.Throws<ValidationException>(() => RuleValidator.Validate(new[] { competence }, DefaultContexts.Save));
             Assert.Contains("Name", e.Message);
-            Assert.Empty(RuleValidator.BrokenRules(competence, DefaultContexts.Delete));
             competence.Name = "Java";
             Assert.Empty(RuleValidator.BrokenRules(competence, DefaultContexts.Save));
         }

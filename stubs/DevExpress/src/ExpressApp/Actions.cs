@@ -37,17 +37,14 @@ namespace DevExpress.ExpressApp.Actions {
     public delegate void SimpleActionExecuteEventHandler(object sender, SimpleActionExecuteEventArgs e);
 
     public class SimpleActionExecuteEventArgs : EventArgs {
-        internal SimpleActionExecuteEventArgs(ActionBase action) {
-            Action = action;
-        }
-        internal ActionBase Action { get; private set; }
+        internal SimpleActionExecuteEventArgs() { }
     }
 
     public class SimpleAction : ActionBase {
         public SimpleAction(IContainer container) : base(container) { }
         public event SimpleActionExecuteEventHandler Execute;
         internal void DoExecute() {
-            if (Execute != null) Execute(this, new SimpleActionExecuteEventArgs(this));
+            if (Execute != null) Execute(this, new SimpleActionExecuteEventArgs());
         }
     }
 

@@ -45,7 +45,7 @@ namespace DevExpress.ExpressApp {
         public string ConnectionString { get; set; }
         public IList<ModuleBase> Modules { get { return modules; } }
         public Dictionary Model { get; private set; }
-        public Window MainWindow { get; private set; }
+        internal Window MainWindow { get; private set; }
         internal XPDictionary XPDictionary { get; private set; }
         internal IDataLayer DataLayer { get; private set; }
         internal Schema Schema { get; private set; }
@@ -101,7 +101,7 @@ namespace DevExpress.ExpressApp {
 
         // A window gets its own instance of every controller; window controllers activate at once,
         // view controllers when the view is set.
-        public Window CreateWindow(bool isMain, View view) {
+        internal Window CreateWindow(bool isMain, View view) {
             Window window = new Window(this, isMain);
             foreach (Type type in controllerTypes) {
                 Controller controller = (Controller)Activator.CreateInstance(type, true);

@@ -14,7 +14,6 @@ namespace DevExpress.ExpressApp {
             items[key] = value;
             if (Changed != null) Changed(this, EventArgs.Empty);
         }
-        internal bool this[string key] { get { bool value; return !items.TryGetValue(key, out value) || value; } }
         internal bool ResultValue { get { foreach (bool value in items.Values) if (!value) return false; return true; } }
         internal event EventHandler Changed;
     }
@@ -46,7 +45,6 @@ namespace DevExpress.ExpressApp {
         protected virtual void OnActivated() {
             if (Activated != null) Activated(this, EventArgs.Empty);
         }
-        protected virtual void OnDeactivating() { }
 
         internal virtual bool CanActivate { get { return Frame != null && active.ResultValue; } }
         internal bool Suspended { get; set; }
@@ -57,14 +55,12 @@ namespace DevExpress.ExpressApp {
                 OnActivated();
                 RaiseActionsChanged();
             } else if (IsActive && !CanActivate) {
-                OnDeactivating();
                 IsActive = false;
                 RaiseActionsChanged();
             }
         }
         internal void Deactivate() {
             if (!IsActive) return;
-            OnDeactivating();
             IsActive = false;
         }
         internal void RaiseActionsChanged() {

@@ -8,11 +8,9 @@ namespace DevExpress.ExpressApp.Editors {
     public abstract class DetailViewItem {
         private object control;
 
-        internal DetailViewItem(Type objectType, DictionaryNode info) {
-            ObjectType = objectType;
+        internal DetailViewItem(DictionaryNode info) {
             Info = info;
         }
-        internal Type ObjectType { get; private set; }
         internal DictionaryNode Info { get; private set; }
         internal string Id { get { return Info.GetAttributeValue("PropertyName"); } }
         internal string Caption {
@@ -40,7 +38,7 @@ namespace DevExpress.ExpressApp.Editors {
     }
 
     public abstract class PropertyEditor : DetailViewItem {
-        protected PropertyEditor(Type objectType, DictionaryNode info) : base(objectType, info) { }
+        protected PropertyEditor(Type objectType, DictionaryNode info) : base(info) { }
 
         public string PropertyName { get { return Id; } }
         public XPMemberInfo MemberDescriptor { get; internal set; }

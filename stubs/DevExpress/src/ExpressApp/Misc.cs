@@ -61,10 +61,7 @@ namespace DevExpress.ExpressApp.InfoGenerators {
 
 namespace DevExpress.ExpressApp.DC.Xpo {
     public class XpoTypesInfoAdapter {
-        public XpoTypesInfoAdapter(XPDictionary dictionary) {
-            Dictionary = dictionary;
-        }
-        internal XPDictionary Dictionary { get; private set; }
+        public XpoTypesInfoAdapter(XPDictionary dictionary) { }
     }
 }
 
@@ -82,31 +79,36 @@ namespace DevExpress.ExpressApp.Utils {
         public Image Image { get; private set; }
     }
 
-    // No image art ships with the stand-in: every name gets a blank (transparent) 16x16 placeholder.
+    // No image art ships with the stand-in: every image is a blank tinted square, so the icon's place shows.
     public class ImageLoader {
-        private static readonly ImageLoader instance = new ImageLoader();
-        private readonly Dictionary<string, ImageInfo> images = new Dictionary<string, ImageInfo>();
+        private static readonly Dictionary<int, Image> cache = new Dictionary<int, Image>();
         private ImageLoader() { }
-        public static ImageLoader Instance { get { return instance; } }
+        public static ImageLoader Instance { get; } = new ImageLoader();
         public ImageInfo GetImageInfo(string imageName) {
-            ImageInfo info;
-            if (!images.TryGetValue(imageName ?? string.Empty, out info)) {
-                info = new ImageInfo(new Bitmap(16, 16));
-                images[imageName ?? string.Empty] = info;
+            return new ImageInfo(Placeholder(16));
+        }
+        internal static Image Placeholder(int size) {
+            Image image;
+            if (!cache.TryGetValue(size, out image)) {
+                Bitmap bitmap = new Bitmap(size, size);
+                using (Graphics g = Graphics.FromImage(bitmap)) {
+                    g.Clear(Color.FromArgb(198, 214, 236));
+                }
+                cache[size] = image = bitmap;
             }
-            return info;
+            return image;
         }
     }
 }
 
 namespace DevExpress.ExpressApp.SystemModule {
-    public static class SystemModuleNamespaceAnchor { }
+    internal static class SystemModuleNamespaceAnchor { }
 }
 
 namespace DevExpress.ExpressApp.Validation {
-    public static class ValidationNamespaceAnchor { }
+    internal static class ValidationNamespaceAnchor { }
 }
 
 namespace DevExpress.ExpressApp.Core.DictionaryHelpers {
-    public static class DictionaryHelpersNamespaceAnchor { }
+    internal static class DictionaryHelpersNamespaceAnchor { }
 }

@@ -171,9 +171,6 @@ namespace DevExpress.ExpressApp {
                 return Read(XmlReader.Create(stream));
             }
         }
-        internal DictionaryNode ReadFromString(string xml) {
-            return Read(XmlReader.Create(new StringReader(xml)));
-        }
         internal DictionaryNode ReadFromFile(string path) {
             using (XmlReader reader = XmlReader.Create(path)) {
                 return Read(reader);

@@ -68,13 +68,11 @@ namespace DevExpress.ExpressApp {
         // The model's Column nodes shown, in order (attributes PropertyName, Caption).
         internal IList<DictionaryNode> Columns { get; private set; }
         public override IList SelectedObjects { get { return selected.AsReadOnly(); } }
-        internal event EventHandler SelectionChanged;
 
         internal void SetSelectedObjects(IEnumerable objects) {
             selected.Clear();
             if (objects != null) foreach (object obj in objects) selected.Add(obj);
             CurrentObject = selected.Count > 0 ? selected[0] : null;
-            if (SelectionChanged != null) SelectionChanged(this, EventArgs.Empty);
         }
         internal override bool Fits(ViewType viewType) {
             return viewType != ViewType.DetailView;
@@ -257,9 +255,8 @@ namespace DevExpress.ExpressApp {
         public object Template { get; private set; }
         public event EventHandler TemplateChanged;
         internal PopupWindowShowAction PopupAction { get; set; }
-        internal event EventHandler Closed;
 
-        public void SetTemplate(object template) {
+        internal void SetTemplate(object template) {
             Template = template;
             if (TemplateChanged != null) TemplateChanged(this, EventArgs.Empty);
         }
@@ -272,7 +269,6 @@ namespace DevExpress.ExpressApp {
         internal void Close() {
             DeactivateControllers();
             foreach (Controller controller in Controllers) controller.Dispose();
-            if (Closed != null) Closed(this, EventArgs.Empty);
         }
     }
 

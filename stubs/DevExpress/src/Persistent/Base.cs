@@ -33,12 +33,11 @@ namespace DevExpress.Persistent.Base {
     [AttributeUsage(AttributeTargets.Class, Inherited = true)]
     public sealed class VisibleInReportsAttribute : Attribute { }
 
-    public enum ExpandObjectMembers { Never, Always }
+    public enum ExpandObjectMembers { Never }
 
     [AttributeUsage(AttributeTargets.Property)]
     public sealed class ExpandObjectMembersAttribute : Attribute {
-        public ExpandObjectMembersAttribute(ExpandObjectMembers expandingMode) { ExpandingMode = expandingMode; }
-        public ExpandObjectMembers ExpandingMode { get; private set; }
+        public ExpandObjectMembersAttribute(ExpandObjectMembers expandingMode) { }
     }
 }
 

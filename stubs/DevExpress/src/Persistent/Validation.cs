@@ -7,7 +7,7 @@ using System.Reflection;
 using DevExpress.Xpo;
 
 namespace DevExpress.Persistent.Validation {
-    public enum DefaultContexts { Save, Delete }
+    public enum DefaultContexts { Save }
 
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = true, Inherited = true)]
     public sealed class RuleRequiredFieldAttribute : Attribute {
@@ -17,8 +17,7 @@ namespace DevExpress.Persistent.Validation {
     }
 
     internal class ValidationException : Exception {
-        public ValidationException(string message, IList<string> brokenRules) : base(message) { BrokenRules = brokenRules; }
-        public IList<string> BrokenRules { get; private set; }
+        public ValidationException(string message) : base(message) { }
     }
 
     internal static class RuleValidator {
@@ -39,7 +38,7 @@ namespace DevExpress.Persistent.Validation {
 
         public static void Validate(IEnumerable objects, DefaultContexts ctx) {
             List<string> broken = objects.Cast<object>().SelectMany(o => BrokenRules(o, ctx)).ToList();
-            if (broken.Count > 0) throw new ValidationException("Data validation error: " + string.Join(" ", broken), broken);
+            if (broken.Count > 0) throw new ValidationException("Data validation error: " + string.Join(" ", broken));
         }
 
         static bool IsEmpty(object value) {

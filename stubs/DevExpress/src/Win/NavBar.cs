@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using DevExpress.ExpressApp.Win.Utils;
+using DevExpress.ExpressApp.Utils;
 
 namespace DevExpress.XtraNavBar {
     public enum NavBarViewKind { ExplorerBar, NavigationPane }
@@ -131,7 +131,7 @@ namespace DevExpress.XtraNavBar {
             Color back = title ? Color.FromArgb(64, 96, 160) : active ? Color.FromArgb(255, 214, 140) : Color.FromArgb(214, 226, 244);
             using (Brush b = new SolidBrush(back)) g.FillRectangle(b, r);
             g.DrawRectangle(Pens.SteelBlue, r.X, r.Y, r.Width - 1, r.Height - 1);
-            if (!title) g.DrawImage(WinImages.Placeholder(SmallIcon), r.X + 6, r.Y + (r.Height - SmallIcon) / 2);
+            if (!title) g.DrawImage(ImageLoader.Placeholder(SmallIcon), r.X + 6, r.Y + (r.Height - SmallIcon) / 2);
             Rectangle tr = new Rectangle(r.X + (title ? 8 : 28), r.Y, r.Width - 30, r.Height);
             TextRenderer.DrawText(g, caption, title ? titleFont : boldFont, tr,
                 title ? Color.White : Color.Black, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
@@ -148,11 +148,11 @@ namespace DevExpress.XtraNavBar {
                     g.DrawRectangle(Pens.Orange, r.X, r.Y, r.Width - 1, r.Height - 1);
                 }
                 if (large) {
-                    g.DrawImage(WinImages.Placeholder(LargeIcon), r.X + (r.Width - LargeIcon) / 2, r.Y + 4);
+                    g.DrawImage(ImageLoader.Placeholder(LargeIcon), r.X + (r.Width - LargeIcon) / 2, r.Y + 4);
                     TextRenderer.DrawText(g, item.Caption, Font, new Rectangle(r.X, r.Y + LargeIcon + 6, r.Width, 18),
                         Color.Navy, TextFormatFlags.HorizontalCenter | TextFormatFlags.EndEllipsis);
                 } else {
-                    g.DrawImage(WinImages.Placeholder(SmallIcon), r.X + 8, r.Y + (r.Height - SmallIcon) / 2);
+                    g.DrawImage(ImageLoader.Placeholder(SmallIcon), r.X + 8, r.Y + (r.Height - SmallIcon) / 2);
                     TextRenderer.DrawText(g, item.Caption, Font, new Rectangle(r.X + 30, r.Y, r.Width - 30, r.Height),
                         Color.Navy, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
                 }

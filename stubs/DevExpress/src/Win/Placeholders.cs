@@ -17,3 +17,6 @@ namespace DevExpress.XtraTreeList {
 namespace DevExpress.XtraPrinting {
     internal static class XtraPrintingNamespaceAnchor { }
 }
+namespace DevExpress.ExpressApp.Win.Utils {
+    internal static class WinUtilsNamespaceAnchor { }
+}

@@ -22,8 +22,7 @@ namespace DevExpress.Xpo {
 
     [AttributeUsage(AttributeTargets.Property)]
     public sealed class PersistentAliasAttribute : Attribute {
-        public PersistentAliasAttribute(string aliasExpression) { AliasExpression = aliasExpression; }
-        public string AliasExpression { get; private set; }
+        public PersistentAliasAttribute(string aliasExpression) { }
     }
 
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
@@ -34,7 +33,6 @@ namespace DevExpress.Xpo {
 
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
     public sealed class MemberDesignTimeVisibilityAttribute : Attribute {
-        public MemberDesignTimeVisibilityAttribute(bool isVisible) { IsVisible = isVisible; }
-        public bool IsVisible { get; private set; }
+        public MemberDesignTimeVisibilityAttribute(bool isVisible) { }
     }
 }

@@ -23,7 +23,7 @@ namespace DevExpress.Xpo.Metadata {
 
         public ICollection<XPClassInfo> Classes { get { return classes.Values.ToList(); } }
 
-        public XPClassInfo GetClassInfo(Type classType) {
+        internal XPClassInfo GetClassInfo(Type classType) {
             if (classType == null || !typeof(XPBaseObject).IsAssignableFrom(classType)) return null;
             XPClassInfo info;
             if (!classes.TryGetValue(classType, out info)) {
@@ -36,7 +36,7 @@ namespace DevExpress.Xpo.Metadata {
             return info;
         }
 
-        public void CollectClassInfos(params Assembly[] assemblies) {
+        internal void CollectClassInfos(params Assembly[] assemblies) {
             foreach (Assembly assembly in assemblies) {
                 if (!scanned.Add(assembly)) continue;
                 Type[] types;
@@ -67,9 +67,9 @@ namespace DevExpress.Xpo.Metadata {
 
         internal XPDictionary Dictionary { get { return dictionary; } }
         public Type ClassType { get; private set; }
-        public string FullName { get { return ClassType.FullName; } }
-        public string TableName { get; private set; }
-        public XPClassInfo BaseClass { get; private set; }
+        internal string FullName { get { return ClassType.FullName; } }
+        internal string TableName { get; private set; }
+        internal XPClassInfo BaseClass { get; private set; }
         public bool IsAbstract { get { return ClassType.IsAbstract; } }
 
         public IList<XPMemberInfo> Members {
@@ -99,7 +99,7 @@ namespace DevExpress.Xpo.Metadata {
             return list;
         }
 
-        public XPMemberInfo FindMember(string memberName) {
+        internal XPMemberInfo FindMember(string memberName) {
             if (string.IsNullOrEmpty(memberName)) return null;
             XPMemberInfo m = Members.FirstOrDefault(x => x.Name == memberName);
             if (m != null) return m;
@@ -119,7 +119,7 @@ namespace DevExpress.Xpo.Metadata {
             return m;
         }
 
-        public XPMemberInfo KeyProperty { get { return Members.FirstOrDefault(m => m.Name == "Oid"); } }
+        internal XPMemberInfo KeyProperty { get { return Members.FirstOrDefault(m => m.Name == "Oid"); } }
 
         public XPMemberInfo DefaultMember {
             get {
@@ -136,15 +136,9 @@ namespace DevExpress.Xpo.Metadata {
                 .FirstOrDefault(a => a.GetType().Name == attributeTypeName || a.GetType().Name == attributeTypeName + "Attribute");
         }
 
-        public Attribute FindAttributeInfo(Type attributeType) {
-            return Attribute.GetCustomAttribute(ClassType, attributeType, true);
-        }
-
         public object CreateNewObject(Session session) {
             return Activator.CreateInstance(ClassType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { session }, null);
         }
-
-        internal bool IsAssignableTo(XPClassInfo other) { return other.ClassType.IsAssignableFrom(ClassType); }
 
         public override string ToString() { return FullName; }
     }
@@ -203,19 +197,19 @@ namespace DevExpress.Xpo.Metadata {
 
         public string Name { get { return property != null ? property.Name : field.Name; } }
         public Type MemberType { get; private set; }
-        public XPClassInfo Owner { get; private set; }
+        internal XPClassInfo Owner { get; private set; }
         public bool IsPublic { get; private set; }
-        public bool IsPersistent { get; private set; }
+        internal bool IsPersistent { get; private set; }
         public bool IsReadOnly { get; private set; }
         public bool IsCollection { get; private set; }
-        public bool IsAggregated { get; private set; }
-        public bool IsAssociation { get { return AssociationName != null; } }
+        internal bool IsAggregated { get; private set; }
+        internal bool IsAssociation { get { return AssociationName != null; } }
         public Type CollectionElementType { get; private set; }
-        public int Size { get; private set; }
+        internal int Size { get; private set; }
         internal string MappingField { get; private set; }
         internal string AssociationName { get; private set; }
 
-        public bool IsManyToMany { get { return IsCollection && AssociatedMember != null && AssociatedMember.IsCollection; } }
+        internal bool IsManyToMany { get { return IsCollection && AssociatedMember != null && AssociatedMember.IsCollection; } }
 
         public XPClassInfo ReferenceType {
             get { return IsCollection ? null : Owner.Dictionary.GetClassInfo(Nullable.GetUnderlyingType(MemberType) ?? MemberType); }

@@ -36,16 +36,16 @@ namespace DevExpress.Xpo {
         internal virtual bool IsUnitOfWork { get { return false; } }
 
         public XPClassInfo GetClassInfo(Type classType) { return Dictionary.GetClassInfo(classType); }
-        public XPClassInfo GetClassInfo(object theObject) { return theObject == null ? null : GetClassInfo(theObject.GetType()); }
+        internal XPClassInfo GetClassInfo(object theObject) { return theObject == null ? null : GetClassInfo(theObject.GetType()); }
 
-        public object GetKeyValue(object theObject) {
+        internal object GetKeyValue(object theObject) {
             XPClassInfo ci = GetClassInfo(theObject);
             return ci == null || ci.KeyProperty == null ? null : ci.KeyProperty.GetValue(theObject);
         }
 
         public T FindObject<T>(CriteriaOperator criteria) { return (T)FindObject(typeof(T), criteria); }
 
-        public object FindObject(Type classType, CriteriaOperator criteria) {
+        internal object FindObject(Type classType, CriteriaOperator criteria) {
             return Query(GetClassInfo(classType), criteria).FirstOrDefault();
         }
 
@@ -55,7 +55,7 @@ namespace DevExpress.Xpo {
 
         public T GetObjectByKey<T>(object id) { return (T)GetObjectByKey(typeof(T), id); }
 
-        public object GetObjectByKey(Type classType, object id) { return GetObjectByKey(classType, id, false); }
+        internal object GetObjectByKey(Type classType, object id) { return GetObjectByKey(classType, id, false); }
 
         object GetObjectByKey(Type classType, object id, bool includeDeleted) {
             XPClassInfo ci = GetClassInfo(classType);
@@ -94,7 +94,7 @@ namespace DevExpress.Xpo {
             if (IsUnitOfWork) { if (!explicitSaves.Contains(o)) explicitSaves.Add(o); } else Commit(new[] { o }, new List<XPBaseObject>(), false);
         }
 
-        public void Delete(object theObject) {
+        internal void Delete(object theObject) {
             XPBaseObject o = (XPBaseObject)theObject;
             List<XPBaseObject> deleted = new List<XPBaseObject>();
             List<XPBaseObject> touched = new List<XPBaseObject>();
@@ -338,7 +338,6 @@ namespace DevExpress.Xpo {
                 explicitSaves.Remove(d);
                 pendingDeletes.Remove(d);
             }
-            foreach (XPBaseObject o in written) o.DoSaved();
         }
 
         void WriteObject(XPBaseObject o, List<AuditChange> changes) {
@@ -398,9 +397,9 @@ namespace DevExpress.Xpo {
     public class UnitOfWork : Session {
         public UnitOfWork(IDataLayer layer) : base(layer) { }
         internal override bool IsUnitOfWork { get { return true; } }
-        public void CommitChanges() { CommitChangesCore(); }
+        internal void CommitChanges() { CommitChangesCore(); }
         public void RollbackTransaction() { RollbackCore(); }
-        public ICollection GetObjectsToSave() { return ObjectsToSave(); }
+        internal ICollection GetObjectsToSave() { return ObjectsToSave(); }
     }
 
     internal sealed class AuditChange {

@@ -19,18 +19,16 @@ namespace DevExpress.Xpo {
         }
 
         public Session Session { get { return session; } }
-        public XPClassInfo ClassInfo { get { return session.GetClassInfo(GetType()); } }
+        internal XPClassInfo ClassInfo { get { return session.GetClassInfo(GetType()); } }
         public bool IsLoading { get { return isLoading; } }
-        public bool IsDeleted { get; internal set; }
+        internal bool IsDeleted { get; set; }
         internal bool LinksChanged { get; set; }
 
         public event PropertyChangedEventHandler PropertyChanged;
 
         public virtual void AfterConstruction() { }
         protected virtual void OnSaving() { }
-        protected virtual void OnSaved() { }
         internal void DoSaving() { OnSaving(); }
-        internal void DoSaved() { OnSaved(); }
         internal void BeginLoading() { isLoading = true; }
         internal void EndLoading() { isLoading = false; }
 

@@ -10,15 +10,8 @@ using DevExpress.Xpo.Metadata;
 namespace DevExpress.Xpo {
     public delegate void XPCollectionChangedEventHandler(object sender, XPCollectionChangedEventArgs e);
 
-    internal enum XPCollectionChangedType { AfterAdd, AfterRemove }
-
     public class XPCollectionChangedEventArgs : EventArgs {
-        internal XPCollectionChangedEventArgs(XPCollectionChangedType type, object changedObject) {
-            CollectionChangedType = type;
-            ChangedObject = changedObject;
-        }
-        internal XPCollectionChangedType CollectionChangedType { get; private set; }
-        internal object ChangedObject { get; private set; }
+        internal XPCollectionChangedEventArgs() { }
     }
 
     public abstract class XPBaseCollection : IBindingList, ITypedList {
@@ -84,7 +77,7 @@ namespace DevExpress.Xpo {
             if (i >= 0) RaiseListChanged(ListChangedType.ItemChanged, i);
         }
 
-        public void Reload() {
+        internal void Reload() {
             Unload();
             RaiseListChanged(ListChangedType.Reset, -1);
         }
@@ -109,7 +102,7 @@ namespace DevExpress.Xpo {
                 RaiseListChanged(ListChangedType.ItemAdded, items.Count - 1);
             }
             XPCollectionChangedEventHandler h = CollectionChanged;
-            if (h != null) h(this, new XPCollectionChangedEventArgs(XPCollectionChangedType.AfterAdd, o));
+            if (h != null) h(this, new XPCollectionChangedEventArgs());
         }
 
         internal void RemoveInternal(object o) {
@@ -121,7 +114,7 @@ namespace DevExpress.Xpo {
                 RaiseListChanged(ListChangedType.ItemDeleted, i);
             }
             XPCollectionChangedEventHandler h = CollectionChanged;
-            if (h != null) h(this, new XPCollectionChangedEventArgs(XPCollectionChangedType.AfterRemove, o));
+            if (h != null) h(this, new XPCollectionChangedEventArgs());
         }
 
         XPMemberInfo OtherEnd { get { return Owner != null && Member != null ? Member.AssociatedMember : null; } }

@@ -94,10 +94,8 @@ namespace DevExpress.XtraCharts {
         object dataSource;
         public Series(string name, ViewType viewType) {
             Name = name;
-            View = viewType;
         }
         internal string Name { get; set; }
-        internal ViewType View { get; set; }
         internal event EventHandler Changed;
         public string ArgumentDataMember { get; set; }
         public List<string> ValueDataMembers { get; } = new List<string>();

@@ -33,8 +33,6 @@ namespace DevExpress.ExpressApp.Win.Editors {
             Dock = DockStyle.Fill;
         }
 
-        internal IEnumerable List { get { return list; } }
-
         internal void SetColumns(IList<GridColumnInfo> columns) {
             Columns.Clear();
             foreach (GridColumnInfo info in columns) {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using DevExpress.ExpressApp.Actions;
-using DevExpress.ExpressApp.Win.Utils;
+using DevExpress.ExpressApp.Utils;
 
 namespace DevExpress.ExpressApp.Win.Templates.ActionControls {
     internal class ActionToolBar : ToolStrip {
@@ -67,7 +67,7 @@ namespace DevExpress.ExpressApp.Win.Templates.ActionControls {
             string caption = string.IsNullOrEmpty(action.Caption) ? action.Id : action.Caption;
             SingleChoiceAction choice = action as SingleChoiceAction;
             if (choice != null) {
-                ToolStripDropDownButton button = new ToolStripDropDownButton(caption, WinImages.Placeholder(16));
+                ToolStripDropDownButton button = new ToolStripDropDownButton(caption, ImageLoader.Placeholder(16));
                 foreach (ChoiceActionItem item in choice.Items) {
                     ChoiceActionItem current = item;
                     ToolStripMenuItem menuItem = new ToolStripMenuItem(item.Caption);
@@ -79,7 +79,7 @@ namespace DevExpress.ExpressApp.Win.Templates.ActionControls {
                 button.ToolTipText = action.ToolTip;
                 return button;
             }
-            ToolStripButton simple = new ToolStripButton(caption, WinImages.Placeholder(16));
+            ToolStripButton simple = new ToolStripButton(caption, ImageLoader.Placeholder(16));
             simple.Name = action.Id;
             simple.ToolTipText = action.ToolTip ?? caption;
             simple.Click += delegate { Run(delegate { Execute(action); }); };
