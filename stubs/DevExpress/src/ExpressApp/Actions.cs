@@ -102,12 +102,7 @@ namespace DevExpress.ExpressApp.Actions {
         internal DictionaryNode Info { get; private set; }
         public object Data { get; private set; }
         public string Id { get { return Info == null ? string.Empty : Info.GetAttributeValue("ID"); } }
-        internal string Caption {
-            get {
-                string caption = Info == null ? string.Empty : Info.GetAttributeValue("Caption");
-                return caption.Length > 0 ? caption : Id;
-            }
-        }
+        internal string Caption { get { return Info == null ? Id : Info.GetCaption(Id); } }
     }
 
     public delegate void SingleChoiceActionExecuteEventHandler(object sender, SingleChoiceActionExecuteEventArgs e);

@@ -13,12 +13,7 @@ namespace DevExpress.ExpressApp.Editors {
         }
         internal DictionaryNode Info { get; private set; }
         internal string Id { get { return Info.GetAttributeValue("PropertyName"); } }
-        internal string Caption {
-            get {
-                string caption = Info.GetAttributeValue("Caption");
-                return caption.Length > 0 ? caption : Id;
-            }
-        }
+        internal string Caption { get { return Info.GetCaption(Id); } }
         internal DetailView View { get; set; }
         internal object CurrentObject { get { return View == null ? null : View.CurrentObject; } }
         internal object Control { get { return control; } }

@@ -82,6 +82,11 @@ namespace DevExpress.ExpressApp {
             DictionaryAttribute attribute = FindAttribute(name);
             return attribute == null ? string.Empty : attribute.Value;
         }
+        // The Caption attribute, else the given text.
+        internal string GetCaption(string fallback) {
+            string caption = GetAttributeValue("Caption");
+            return caption.Length > 0 ? caption : fallback;
+        }
         public bool GetAttributeBoolValue(string name) {
             bool result;
             return bool.TryParse(GetAttributeValue(name), out result) && result;

@@ -34,12 +34,7 @@ namespace DevExpress.ExpressApp {
         }
         public abstract IList SelectedObjects { get; }
         internal string Id { get { return Info.GetAttributeValue("ID"); } }
-        internal string Caption {
-            get {
-                string caption = Info.GetAttributeValue("Caption");
-                return caption.Length > 0 ? caption : Id;
-            }
-        }
+        internal string Caption { get { return Info.GetCaption(Id); } }
         internal event EventHandler InfoChanged;
 
         public void SetInfo(DictionaryNode info) {
