@@ -37,13 +37,9 @@ namespace DevExpress.Data.Filtering {
             XPBaseObject xo = target as XPBaseObject;
             XPMemberInfo m = xo == null ? null : xo.ClassInfo.FindMember(name);
             if (m != null) return m.GetValue(target);
-            for (Type t = target.GetType(); t != null; t = t.BaseType) {
-                const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-                PropertyInfo p = t.GetProperty(name, flags);
-                if (p != null && p.GetIndexParameters().Length == 0) return p.GetValue(target, null);
-                FieldInfo f = t.GetField(name, flags);
-                if (f != null) return f.GetValue(target);
-            }
+            MemberInfo mi = XPClassInfo.FindDeclaredMember(target.GetType(), name);
+            if (mi is PropertyInfo) return ((PropertyInfo)mi).GetValue(target, null);
+            if (mi != null) return ((FieldInfo)mi).GetValue(target);
             throw new InvalidOperationException("The property '" + name + "' does not exist in " + target.GetType().Name + ".");
         }
 

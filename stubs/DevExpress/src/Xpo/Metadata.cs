@@ -85,15 +85,14 @@ namespace DevExpress.Xpo.Metadata {
         List<XPMemberInfo> BuildMembers() {
             List<XPMemberInfo> list = BaseClass != null ? new List<XPMemberInfo>(BaseClass.Members) : new List<XPMemberInfo>();
             if (ClassType == typeof(XPBaseObject)) return list;
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            foreach (PropertyInfo p in ClassType.GetProperties(flags).OrderBy(p => p.MetadataToken)) {
+            foreach (PropertyInfo p in ClassType.GetProperties(DeclaredFlags).OrderBy(p => p.MetadataToken)) {
                 if (p.GetIndexParameters().Length > 0 || p.GetGetMethod(true) == null) continue;
                 bool isPublic = p.GetGetMethod() != null;
                 if (!isPublic && !p.IsDefined(typeof(PersistentAttribute), false)) continue;
                 list.RemoveAll(m => m.Name == p.Name);
                 list.Add(new XPMemberInfo(this, p));
             }
-            foreach (FieldInfo f in ClassType.GetFields(flags).OrderBy(f => f.MetadataToken)) {
+            foreach (FieldInfo f in ClassType.GetFields(DeclaredFlags).OrderBy(f => f.MetadataToken)) {
                 if (!f.IsPublic && f.IsDefined(typeof(PersistentAttribute), false)) list.Add(new XPMemberInfo(this, f));
             }
             return list;
@@ -105,18 +104,25 @@ namespace DevExpress.Xpo.Metadata {
             if (m != null) return m;
             lock (extraMembers) {
                 if (extraMembers.TryGetValue(memberName, out m)) return m;
-                for (Type t = ClassType; t != null && m == null; t = t.BaseType) {
-                    const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-                    PropertyInfo p = t.GetProperty(memberName, flags);
-                    if (p != null && p.GetIndexParameters().Length == 0) m = new XPMemberInfo(this, p, false);
-                    else {
-                        FieldInfo f = t.GetField(memberName, flags);
-                        if (f != null) m = new XPMemberInfo(this, f, false);
-                    }
-                }
+                MemberInfo mi = FindDeclaredMember(ClassType, memberName);
+                if (mi is PropertyInfo) m = new XPMemberInfo(this, (PropertyInfo)mi, false);
+                else if (mi != null) m = new XPMemberInfo(this, (FieldInfo)mi, false);
                 if (m != null) extraMembers[memberName] = m;
             }
             return m;
+        }
+
+        const BindingFlags DeclaredFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        // The property (not an indexer) or field of that name, of any visibility, on the type or its nearest base declaring it.
+        internal static MemberInfo FindDeclaredMember(Type type, string name) {
+            for (Type t = type; t != null; t = t.BaseType) {
+                PropertyInfo p = t.GetProperty(name, DeclaredFlags);
+                if (p != null && p.GetIndexParameters().Length == 0) return p;
+                FieldInfo f = t.GetField(name, DeclaredFlags);
+                if (f != null) return f;
+            }
+            return null;
         }
 
         internal XPMemberInfo KeyProperty { get { return Members.FirstOrDefault(m => m.Name == "Oid"); } }
