@@ -63,11 +63,7 @@ namespace DevExpress.Xpo {
             if (key == null) return null;
             XPBaseObject found;
             if (identity.TryGetValue(key, out found)) return classType.IsInstanceOfType(found) && (includeDeleted || !found.IsDeleted) ? found : null;
-            foreach (XPClassInfo c in Dictionary.ConcreteClasses(ci)) {
-                List<Dictionary<string, object>> rows = Layer.Select(c, c.KeyProperty.MappingField, SqliteDataLayer.ToDb(key));
-                if (rows.Count > 0) return Materialize(c, rows[0]);
-            }
-            return null;
+            return LoadStored(ci, ci.KeyProperty.Name, SqliteDataLayer.ToDb(key)).FirstOrDefault();
         }
 
         object NormalizeKey(XPClassInfo ci, object id) {
@@ -165,15 +161,20 @@ namespace DevExpress.Xpo {
             return o;
         }
 
+        // The stored objects of the class and its subclasses: all of them (memberName null), or those whose member's column holds dbValue.
+        IEnumerable<XPBaseObject> LoadStored(XPClassInfo ci, string memberName, object dbValue) {
+            foreach (XPClassInfo c in Dictionary.ConcreteClasses(ci)) {
+                string column = memberName == null ? null : c.FindMember(memberName).MappingField;
+                foreach (Dictionary<string, object> row in Layer.Select(c, column, dbValue)) yield return Materialize(c, row);
+            }
+        }
+
         internal List<XPBaseObject> Query(XPClassInfo ci, CriteriaOperator criteria) {
             List<XPBaseObject> result = new List<XPBaseObject>();
             if (ci == null) return result;
             HashSet<XPBaseObject> seen = new HashSet<XPBaseObject>();
-            foreach (XPClassInfo c in Dictionary.ConcreteClasses(ci)) {
-                foreach (Dictionary<string, object> row in Layer.Select(c, null, null)) {
-                    XPBaseObject o = Materialize(c, row);
-                    if (seen.Add(o)) result.Add(o);
-                }
+            foreach (XPBaseObject o in LoadStored(ci, null, null)) {
+                if (seen.Add(o)) result.Add(o);
             }
             foreach (XPBaseObject o in newObjects.ToList()) {
                 if (ci.ClassType.IsInstanceOfType(o) && seen.Add(o)) result.Add(o);
@@ -183,13 +184,10 @@ namespace DevExpress.Xpo {
 
         internal List<XPBaseObject> FindByMember(Type classType, string memberName, object value) {
             XPClassInfo ci = GetClassInfo(classType);
-            List<XPBaseObject> result = new List<XPBaseObject>();
-            foreach (XPClassInfo c in Dictionary.ConcreteClasses(ci)) {
-                XPMemberInfo m = c.FindMember(memberName);
-                foreach (Dictionary<string, object> row in Layer.Select(c, m.MappingField, SqliteDataLayer.ToDb(value))) result.Add(Materialize(c, row));
-            }
+            List<XPBaseObject> result = LoadStored(ci, memberName, SqliteDataLayer.ToDb(value)).ToList();
             result.AddRange(newObjects.Where(o => ci.ClassType.IsInstanceOfType(o) && !result.Contains(o)));
-            return result.Where(o => !o.IsDeleted && CriteriaOperator.Compare(ci.FindMember(memberName).GetValue(o), value) == 0).ToList();
+            XPMemberInfo m = ci.FindMember(memberName);
+            return result.Where(o => !o.IsDeleted && CriteriaOperator.Compare(m.GetValue(o), value) == 0).ToList();
         }
 
         internal List<XPBaseObject> LoadCollection(XPBaseCollection c) {
@@ -206,12 +204,7 @@ namespace DevExpress.Xpo {
             object ownerKey = SqliteDataLayer.ToDb(GetKeyValue(owner));
             bool saved = !IsNewObject(owner);
             if (!m.IsManyToMany) {
-                List<XPBaseObject> candidates = new List<XPBaseObject>();
-                if (saved) {
-                    foreach (XPClassInfo c in Dictionary.ConcreteClasses(elementInfo)) {
-                        foreach (Dictionary<string, object> row in Layer.Select(c, other.MappingField, ownerKey)) candidates.Add(Materialize(c, row));
-                    }
-                }
+                List<XPBaseObject> candidates = saved ? LoadStored(elementInfo, other.Name, ownerKey).ToList() : new List<XPBaseObject>();
                 candidates.AddRange(identity.Values.Where(o => elementInfo.ClassType.IsInstanceOfType(o)).ToList());
                 foreach (XPBaseObject o in candidates) {
                     if (!o.IsDeleted && ReferenceEquals(other.GetValue(o), owner) && !result.Contains(o)) result.Add(o);
