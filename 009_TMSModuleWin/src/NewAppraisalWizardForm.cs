@@ -25,8 +25,9 @@ namespace TMS.Module.Win
             this.objectSpace = objectSpace;
             InitializeComponent();
             pages = new Panel[] { peoplePage, datesPage, statusPage };
-            Fill(appraiseeComboBox, new XPCollection<Employee>(objectSpace.Session), "FullName");
-            Fill(appraiserComboBox, new XPCollection<Employee>(objectSpace.Session), "FullName");
+            XPCollection<Employee> employees = new XPCollection<Employee>(objectSpace.Session);
+            Fill(appraiseeComboBox, employees, "FullName");
+            Fill(appraiserComboBox, employees, "FullName");
             Fill(scheduleTypeComboBox, new XPCollection<ScheduleType>(objectSpace.Session), "Name");
             Fill(reviewStatusComboBox, new XPCollection<ReviewStatus>(objectSpace.Session), "Name");
             DateTime today = DateTime.Today;
