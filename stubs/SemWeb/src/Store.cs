@@ -29,14 +29,8 @@ namespace SemWeb {
         }
 
         public void Add(Statement statement) {
-            Literal literal = statement.Object as Literal;
             Execute("INSERT OR IGNORE INTO " + table + " (subject, predicate, object, isliteral) VALUES (@s, @p, @o, @l)",
-                cmd => {
-                    cmd.Parameters.AddWithValue("@s", statement.Subject.Uri);
-                    cmd.Parameters.AddWithValue("@p", statement.Predicate.Uri);
-                    cmd.Parameters.AddWithValue("@o", literal != null ? literal.Value : ((Entity)statement.Object).Uri);
-                    cmd.Parameters.AddWithValue("@l", literal != null ? 1 : 0);
-                }, null);
+                cmd => Bind(cmd, statement.Subject, statement.Predicate, statement.Object), null);
         }
 
         public Entity[] SelectSubjects(Entity predicate, Resource @object) {
@@ -56,23 +50,26 @@ namespace SemWeb {
         }
 
         internal List<Statement> Select(Entity subject, Entity predicate, Resource @object) {
-            Literal literal = @object as Literal;
             List<Statement> result = new List<Statement>();
             Execute("SELECT subject, predicate, object, isliteral FROM " + table +
                 " WHERE (@s IS NULL OR subject = @s) AND (@p IS NULL OR predicate = @p)" +
                 " AND (@o IS NULL OR (object = @o AND isliteral = @l)) ORDER BY rowid",
-                cmd => {
-                    cmd.Parameters.AddWithValue("@s", subject == null ? null : subject.Uri);
-                    cmd.Parameters.AddWithValue("@p", predicate == null ? null : predicate.Uri);
-                    cmd.Parameters.AddWithValue("@o", @object == null ? null : literal != null ? literal.Value : ((Entity)@object).Uri);
-                    cmd.Parameters.AddWithValue("@l", literal != null ? 1 : 0);
-                },
+                cmd => Bind(cmd, subject, predicate, @object),
                 reader => {
                     string o = reader.GetString(2);
                     result.Add(new Statement(new Entity(reader.GetString(0)), new Entity(reader.GetString(1)),
                         reader.GetInt32(3) != 0 ? (Resource)new Literal(o) : new Entity(o)));
                 });
             return result;
+        }
+
+        // Sets @s, @p, @o (null for a term left open) and @l (1 when the object is a literal).
+        private static void Bind(SqliteCommand cmd, Entity subject, Entity predicate, Resource @object) {
+            Literal literal = @object as Literal;
+            cmd.Parameters.AddWithValue("@s", subject == null ? null : subject.Uri);
+            cmd.Parameters.AddWithValue("@p", predicate == null ? null : predicate.Uri);
+            cmd.Parameters.AddWithValue("@o", @object == null ? null : literal != null ? literal.Value : ((Entity)@object).Uri);
+            cmd.Parameters.AddWithValue("@l", literal != null ? 1 : 0);
         }
 
         // Each call opens its own connection, so a store that is never disposed holds no file open.
