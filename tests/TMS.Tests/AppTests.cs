@@ -16,44 +16,9 @@ using TMS.Module.Semantic;
 using Xunit;
 
 namespace TMS.Tests {
-    internal class HeadlessApplication : XafApplication {
-        internal readonly List<Window> Popups = new List<Window>();
-        internal HeadlessApplication(string databaseFile) {
-            ConnectionString = "Data Source=" + databaseFile;
-            ModelDifferencesFile = null;
-            Modules.Add(new DevExpress.ExpressApp.Win.SystemModule.SystemWindowsFormsModule());
-            Modules.Add(new TMSModule());
-            Modules.Add(new CompetencyModule());
-            Modules.Add(new EmployeeProfileModule());
-            Modules.Add(new TMS.Module.Performance.PerformanceModule());
-            Modules.Add(new TMS.Module.Recruitment.RecruitmentModule());
-            Modules.Add(new SemanticModule());
-            Modules.Add(new TMS.Module.Succession.SuccessionModule());
-            Modules.Add(new TMS.Module.Win.TMSWindowsFormsModule());
-        }
-        protected internal override void ShowPopupWindow(Window popup) {
-            Popups.Add(popup);
-        }
-        internal ListView ListViewOf(Type type) {
-            return CreateListView(FindListViewId(type), new CollectionSource(CreateObjectSpace(), type), true);
-        }
-    }
-
-    public class AppFixture : IDisposable {
-        internal readonly string DatabaseFile = Path.Combine(Path.GetTempPath(), "tms-app-" + Guid.NewGuid().ToString("N") + ".db");
-        internal readonly HeadlessApplication App;
-        public AppFixture() {
-            App = new HeadlessApplication(DatabaseFile);
-            App.Setup();
-        }
-        public void Dispose() {
-            File.Delete(DatabaseFile);
-        }
-    }
-
-    public class AppTests : IClassFixture<AppFixture> {
+    public class AppTests : IClassFixture<HeadlessFixture> {
         private readonly HeadlessApplication app;
-        public AppTests(AppFixture fixture) {
+        public AppTests(HeadlessFixture fixture) {
             app = fixture.App;
         }
         private const string OldFormatDiffs =
@@ -125,7 +90,7 @@ namespace TMS.Tests {
 
         [Fact]
         public void SetupLoadsRequiredModulesUpdatesOnceAndCreatesTheUser() {
-            string databaseFile = Path.Combine(Path.GetTempPath(), "tms-setup-" + Guid.NewGuid().ToString("N") + ".db");
+            string databaseFile = TempFiles.NewPath("tms-setup-", ".db");
             HeadlessApplication first = new HeadlessApplication(databaseFile);
             first.Setup();
             List<Type> types = first.Modules.Select(m => m.GetType()).ToList();

@@ -23,7 +23,7 @@ using Xunit;
 
 namespace TMS.Tests {
     public class DataTests : IDisposable {
-        readonly string file = Path.Combine(Path.GetTempPath(), "tms-data-" + Guid.NewGuid().ToString("N") + ".db");
+        readonly string file = TempFiles.NewPath("tms-data-", ".db");
 
         public void Dispose() {
             SecuritySystem.SetUser(null, null);

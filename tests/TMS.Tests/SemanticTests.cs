@@ -16,7 +16,7 @@ using ListView = DevExpress.ExpressApp.ListView;
 namespace TMS.Tests {
     // The controllers use tms.db3 and Tracer.log in the working folder, so the tests run in a temporary one.
     public class SemanticFixture : IDisposable {
-        internal readonly string Folder = Path.Combine(Path.GetTempPath(), "tms-sem-" + Guid.NewGuid().ToString("N"));
+        internal readonly string Folder = TempFiles.NewPath("tms-sem-", "");
         internal TMSWindowsFormsApplication App;
         public SemanticFixture() {
             Directory.CreateDirectory(Folder);
@@ -48,7 +48,7 @@ namespace TMS.Tests {
             try {
                 using (Timer timer = new Timer { Interval = 50 }) {
                     timer.Tick += delegate {
-                        foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.GetType().Name == "MessageBoxForm").ToList()) {
+                        foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Visible && WinModuleTests.IsMessageBox(f)).ToList()) {
                             FieldInfo text = box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                             shown.Add(text != null ? (string)text.GetValue(box) : box.Text);
                             box.Close();

@@ -18,21 +18,9 @@ using TMS.Module.EmployeeProfile;
 using Xunit;
 
 namespace TMS.Tests {
-    public class VisFixture : IDisposable {
-        internal readonly string DatabaseFile = Path.Combine(Path.GetTempPath(), "tms-vis-" + Guid.NewGuid().ToString("N") + ".db");
-        internal readonly HeadlessApplication App;
-        public VisFixture() {
-            App = new HeadlessApplication(DatabaseFile);
-            App.Setup();
-        }
-        public void Dispose() {
-            File.Delete(DatabaseFile);
-        }
-    }
-
-    public class VisTests : IClassFixture<VisFixture> {
+    public class VisTests : IClassFixture<HeadlessFixture> {
         readonly HeadlessApplication app;
-        public VisTests(VisFixture fixture) {
+        public VisTests(HeadlessFixture fixture) {
             app = fixture.App;
         }
 

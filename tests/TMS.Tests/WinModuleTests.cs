@@ -22,7 +22,7 @@ using ListView = DevExpress.ExpressApp.ListView;
 
 namespace TMS.Tests {
     public class WinModuleFixture : IDisposable {
-        internal readonly string DatabaseFile = Path.Combine(Path.GetTempPath(), "tms-win-" + Guid.NewGuid().ToString("N") + ".db");
+        internal readonly string DatabaseFile = TempFiles.NewPath("tms-win-", ".db");
         internal readonly TMSWindowsFormsApplication App = new TMSWindowsFormsApplication();
         public WinModuleFixture() {
             App.ConnectionString = "Data Source=" + DatabaseFile;
@@ -147,7 +147,7 @@ namespace TMS.Tests {
         }
 
         private static string WriteCsv(string text) {
-            string path = Path.Combine(Path.GetTempPath(), "tms-import-" + Guid.NewGuid().ToString("N") + ".csv");
+            string path = TempFiles.NewPath("tms-import-", ".csv");
             File.WriteAllText(path, text);
             return path;
         }

@@ -20,7 +20,7 @@ using Xunit;
 
 namespace TMS.Tests {
     public class WinFixture : IDisposable {
-        internal readonly string DatabaseFile = Path.Combine(Path.GetTempPath(), "tms-win-" + Guid.NewGuid().ToString("N") + ".db");
+        internal readonly string DatabaseFile = TempFiles.NewPath("tms-win-", ".db");
         internal readonly TMS.Win.TMSWindowsFormsApplication App;
         internal readonly List<string> Messages = new List<string>();
         internal DialogResult Answer = DialogResult.No;
