@@ -30,6 +30,15 @@ namespace DevExpress.ExpressApp.Win {
             else MessageBox.Show(text, "Message", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
 
+        // Runs a UI action; an exception it throws is shown as a message.
+        internal static void Guarded(MethodInvoker action) {
+            try {
+                action();
+            } catch (Exception e) {
+                ShowMessage(e.Message);
+            }
+        }
+
         internal static DialogResult Ask(string text, MessageBoxButtons buttons) {
             if (QuestionHandler != null) return QuestionHandler(text, buttons);
             return MessageBox.Show(text, "Confirm", buttons, MessageBoxIcon.Question);

@@ -34,9 +34,9 @@ namespace DevExpress.ExpressApp.Win.Editors {
             grid.ItemOpened += delegate { foreach (object item in grid.SelectedItems) { OpenItem(item, false); break; } };
             toolBar = new ToolStrip();
             toolBar.GripStyle = ToolStripGripStyle.Hidden;
-            toolBar.Items.Add("New", null, delegate { Guarded(delegate { NewItem(); }); });
-            toolBar.Items.Add("Link...", null, delegate { Guarded(LinkItems); });
-            toolBar.Items.Add("Unlink", null, delegate { Guarded(delegate { UnlinkItems(grid.SelectedItems); }); });
+            toolBar.Items.Add("New", null, delegate { WinApplication.Guarded(delegate { NewItem(); }); });
+            toolBar.Items.Add("Link...", null, delegate { WinApplication.Guarded(LinkItems); });
+            toolBar.Items.Add("Unlink", null, delegate { WinApplication.Guarded(delegate { UnlinkItems(grid.SelectedItems); }); });
             panel.Controls.Add(grid);
             panel.Controls.Add(toolBar);
             return panel;
@@ -47,14 +47,6 @@ namespace DevExpress.ExpressApp.Win.Editors {
         protected override void ReadControl() {
             grid.SetList(PropertyValue as IEnumerable);
             toolBar.Visible = CanChange;
-        }
-
-        private void Guarded(MethodInvoker action) {
-            try {
-                action();
-            } catch (Exception e) {
-                WinApplication.ShowMessage(e.Message);
-            }
         }
 
         // A new element in the view's object space, added to the collection and opened; Cancel takes it out again.

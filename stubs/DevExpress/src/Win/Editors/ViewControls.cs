@@ -50,11 +50,7 @@ namespace DevExpress.ExpressApp.Win.Editors {
 
         private void Open(object item) {
             if (item == null || !view.IsRoot) return;
-            try {
-                view.Application.ShowDetailView(item, null);
-            } catch (Exception e) {
-                WinApplication.ShowMessage(e.Message);
-            }
+            WinApplication.Guarded(delegate { view.Application.ShowDetailView(item, null); });
         }
 
         protected override void Dispose(bool disposing) {

@@ -72,7 +72,7 @@ namespace DevExpress.ExpressApp.Win.Templates.ActionControls {
                     ChoiceActionItem current = item;
                     ToolStripMenuItem menuItem = new ToolStripMenuItem(item.Caption);
                     menuItem.Checked = choice.SelectedItem == item;
-                    menuItem.Click += delegate { Run(delegate { choice.DoExecute(current); }); };
+                    menuItem.Click += delegate { WinApplication.Guarded(delegate { choice.DoExecute(current); }); };
                     button.DropDownItems.Add(menuItem);
                 }
                 if (choice.SelectedItem != null) button.Text = caption + ": " + choice.SelectedItem.Caption;
@@ -82,21 +82,13 @@ namespace DevExpress.ExpressApp.Win.Templates.ActionControls {
             ToolStripButton simple = new ToolStripButton(caption, ImageLoader.Placeholder(16));
             simple.Name = action.Id;
             simple.ToolTipText = action.ToolTip ?? caption;
-            simple.Click += delegate { Run(delegate { Execute(action); }); };
+            simple.Click += delegate { WinApplication.Guarded(delegate { Execute(action); }); };
             return simple;
         }
 
         internal static void Execute(ActionBase action) {
             if (action is SimpleAction) ((SimpleAction)action).DoExecute();
             else if (action is PopupWindowShowAction) ((PopupWindowShowAction)action).ShowPopupWindow();
-        }
-
-        private static void Run(MethodInvoker action) {
-            try {
-                action();
-            } catch (Exception e) {
-                WinApplication.ShowMessage(e.Message);
-            }
         }
 
         protected override void Dispose(bool disposing) {

@@ -101,11 +101,7 @@ namespace DevExpress.ExpressApp.Win.Templates {
             Size = new Size(1200, 820);
             FillNavBar();
             NavBar.LinkClicked += delegate(object sender, NavBarLinkEventArgs e) {
-                try {
-                    App.ShowNavigationItem((string)e.Item.Tag);
-                } catch (Exception ex) {
-                    WinApplication.ShowMessage(ex.Message);
-                }
+                WinApplication.Guarded(delegate { App.ShowNavigationItem((string)e.Item.Tag); });
             };
             NavBar.Dock = DockStyle.Left;
             NavBar.Width = 220;
