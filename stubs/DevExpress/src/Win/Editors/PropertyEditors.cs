@@ -200,7 +200,7 @@ namespace DevExpress.ExpressApp.Win.Editors {
             if (!found) Box.Items.Add(new ChoiceItem(value, DisplayText.Of(value)));
             Box.EndUpdate();
             Box.SelectedIndex = -1;
-            foreach (ChoiceItem item in Box.Items) if (Equals(item.Value, value)) Box.SelectedItem = item;
+            Select(value);
             Box.Enabled = AllowEdit;
         }
         internal void Select(object value) {
