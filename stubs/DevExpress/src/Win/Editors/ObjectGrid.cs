@@ -76,7 +76,7 @@ namespace DevExpress.ExpressApp.Win.Editors {
                 if (list == null || Columns.Count == 0) return;
                 foreach (object item in list) {
                     object[] cells = new object[Columns.Count];
-                    for (int i = 0; i < cells.Length; i++) cells[i] = DisplayText.Of(GetMemberValue(item, Columns[i].Name));
+                    for (int i = 0; i < cells.Length; i++) cells[i] = CellText(item, i);
                     int index = Rows.Add(cells);
                     Rows[index].Tag = item;
                     Rows[index].Selected = selected.Contains(item);
@@ -86,6 +86,10 @@ namespace DevExpress.ExpressApp.Win.Editors {
                 filling = false;
             }
             OnItemSelectionChanged();
+        }
+
+        private string CellText(object item, int column) {
+            return DisplayText.Of(GetMemberValue(item, Columns[column].Name));
         }
 
         // Each column as wide as its header and its first rows' texts, within limits.
@@ -147,7 +151,7 @@ namespace DevExpress.ExpressApp.Win.Editors {
             if (IsDisposed) return;
             if (e.ListChangedType == ListChangedType.ItemChanged && e.NewIndex >= 0 && e.NewIndex < Rows.Count) {
                 object item = Rows[e.NewIndex].Tag;
-                for (int i = 0; i < Columns.Count; i++) Rows[e.NewIndex].Cells[i].Value = DisplayText.Of(GetMemberValue(item, Columns[i].Name));
+                for (int i = 0; i < Columns.Count; i++) Rows[e.NewIndex].Cells[i].Value = CellText(item, i);
             } else {
                 Fill();
             }
