@@ -114,12 +114,11 @@ namespace DevExpress.ExpressApp.Win.Editors {
             scroll.AutoScroll = true;
             scroll.Dock = DockStyle.Fill;
             scroll.Controls.Add(table);
-            PreferredHeight = table.PreferredSize.Height + 12;
+            PreferredHeight = tabs.TabPages.Count == 0 ? table.PreferredSize.Height + 12 : 0;
             if (tabs.TabPages.Count == 0) {
                 Controls.Add(scroll);
                 return;
             }
-            PreferredHeight = 0;
             SplitContainer split = new SplitContainer();
             split.Orientation = Orientation.Horizontal;
             split.Dock = DockStyle.Fill;
