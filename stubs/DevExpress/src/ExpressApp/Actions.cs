@@ -76,8 +76,9 @@ namespace DevExpress.ExpressApp.Actions {
             CustomizePopupWindowParamsEventArgs args = new CustomizePopupWindowParamsEventArgs();
             if (CustomizePopupWindowParams != null) CustomizePopupWindowParams(this, args);
             if (args.View == null) return null;
-            Window popup = Application.CreateWindow(false, args.View);
+            Window popup = Application.CreateWindow(false, null);
             popup.PopupAction = this;
+            popup.SetView(args.View);
             Application.ShowPopupWindow(popup);
             return popup;
         }

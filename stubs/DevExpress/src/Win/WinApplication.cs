@@ -76,9 +76,6 @@ namespace DevExpress.ExpressApp.Win {
         }
 
         protected internal override void ShowPopupWindow(Window popup) {
-            foreach (Controller controller in popup.Controllers) {
-                if (controller is WinDetailViewController) ((WinDetailViewController)controller).UpdateWindowKind();
-            }
             using (PopupForm form = new PopupForm(popup)) {
                 popup.SetTemplate(form);
                 NestedDetailForm.ShowModal(form);

@@ -65,17 +65,13 @@ namespace DevExpress.ExpressApp.Win.SystemModule {
             RegisterActions(components);
         }
 
-        protected override void OnActivated() {
-            UpdateWindowKind();
-            base.OnActivated();
-        }
-
         // Save belongs to a view's own window; a popup commits through its OK button.
-        internal void UpdateWindowKind() {
+        protected override void OnActivated() {
             Window window = Frame as Window;
             bool ownWindow = window != null && window.PopupAction == null;
             SaveAction.Active.SetItemValue("OwnWindow", ownWindow);
             SaveAndCloseAction.Active.SetItemValue("OwnWindow", ownWindow && !window.IsMain);
+            base.OnActivated();
         }
 
         private void SaveAndClose() {
