@@ -178,30 +178,6 @@ namespace TMS.Tests {
         }
 
         [Fact]
-        public void AcceptingTwoReviewSentencesAppendsThemToComments() {
-            ObjectSpace seed = app.CreateObjectSpace();
-            ReviewSentence first = new ReviewSentence(seed.Session) { Sentence = "Meets every goal." };
-            ReviewSentence second = new ReviewSentence(seed.Session) { Sentence = "Leads the team well." };
-            AppraisalResult result = new AppraisalResult(seed.Session);
-            seed.CommitChanges();
-
-            ObjectSpace objectSpace = app.CreateObjectSpace();
-            DetailView view = app.CreateDetailView(objectSpace, objectSpace.GetObject(result));
-            view.CreateControls();
-            Window window = app.CreateWindow(false, view);
-            PopupWindowShowAction action = (PopupWindowShowAction)window.FindAction("ShowReviewSentencesAction");
-            Assert.True(action.Visible);
-            ListView sentences = (ListView)action.ShowPopupWindow().View;
-            List<ReviewSentence> all = sentences.CollectionSource.Collection.Cast<ReviewSentence>().ToList();
-            sentences.SetSelectedObjects(new[] { all.Single(s => s.Oid == first.Oid), all.Single(s => s.Oid == second.Oid) });
-            app.Popups.Last().AcceptPopup();
-
-            string expected = "Meets every goal." + Environment.NewLine + "Leads the team well.";
-            Assert.Equal(expected, ((AppraisalResult)view.CurrentObject).Comments);
-            Assert.Equal(expected, ((PlainPropertyEditor)view.FindItem("Comments")).Value);
-        }
-
-        [Fact]
         public void SavingACompetenceRecordsTheCurrentUser() {
             ListView list = app.ListViewOf(typeof(Competence));
             int before = list.CollectionSource.Collection.Count;

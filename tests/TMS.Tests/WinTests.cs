@@ -199,6 +199,35 @@ namespace TMS.Tests {
         }
 
         [Fact]
+        public void ReviewSentencesChosenInAResultOpenedFromItsAppraisalAreSavedInItsComments() {
+            ObjectSpace seed = app.CreateObjectSpace();
+            string[] sentences = { "Leads the team well.", "Meets every goal." };
+            foreach (string sentence in sentences) new ReviewSentence(seed.Session) { Sentence = sentence };
+            Appraisal appraisal = new Appraisal(seed.Session);
+            AppraisalResult result = new AppraisalResult(seed.Session);
+            appraisal.AppraisalResults.Add(result);
+            seed.CommitChanges();
+
+            Window window;
+            DetailView view = OpenDetail(appraisal, null, out window);
+            CollectionPropertyEditor results = Editor<CollectionPropertyEditor>(view, "AppraisalResults");
+            WinModuleTests.WhileShown(f => f is PopupForm, () => results.OpenItem(results.Grid.Rows[0].Tag, false), nested => {
+                ToolStripItem show = ((PopupForm)nested).ToolBar.Items.Cast<ToolStripItem>().Single(i => i.Text == "Show Review Sentences");
+                WinModuleTests.WhileShown(f => f is PopupForm && f != nested, show.PerformClick, popup => {
+                    foreach (DataGridViewRow row in ((ListViewControl)((PopupForm)popup).ViewControl).Grid.Rows) {
+                        row.Selected = sentences.Contains(((ReviewSentence)row.Tag).Sentence);
+                    }
+                    WinModuleTests.ClickButton(popup, "OK");
+                });
+                WinModuleTests.ClickButton(nested, "OK");
+            });
+            Save(window);
+            ((Form)window.Template).Close();
+            string comments = app.CreateObjectSpace().Session.GetObjectByKey<AppraisalResult>(result.Oid).Comments;
+            Assert.Equal(sentences, comments.Split(new[] { Environment.NewLine }, StringSplitOptions.None).OrderBy(s => s));
+        }
+
+        [Fact]
         public void AttachedFileIsSavedAndWrittenBackOut() {
             string source = Path.GetTempFileName(), target = Path.GetTempFileName();
             File.WriteAllBytes(source, new byte[] { 1, 2, 3, 250 });

@@ -250,16 +250,21 @@ namespace DevExpress.ExpressApp {
         public object Template { get; private set; }
         public event EventHandler TemplateChanged;
         internal PopupWindowShowAction PopupAction { get; set; }
+        // An object opened from a nested list: edited in its parent's object space, saved with the parent.
+        internal bool IsNested { get; set; }
 
         internal void SetTemplate(object template) {
             Template = template;
             if (TemplateChanged != null) TemplateChanged(this, EventArgs.Empty);
         }
+        // A nested window only closes: its changes stay in (or, for a new object, are dropped by) its parent.
         internal void AcceptPopup() {
-            PopupAction.Accept(this);
+            if (PopupAction == null) Close();
+            else PopupAction.Accept(this);
         }
         internal void CancelPopup() {
-            PopupAction.Cancel(this);
+            if (PopupAction == null) Close();
+            else PopupAction.Cancel(this);
         }
         internal void Close() {
             DeactivateControllers();

@@ -76,7 +76,7 @@ namespace DevExpress.ExpressApp.Win {
         }
 
         protected internal override void ShowPopupWindow(Window popup) {
-            using (PopupForm form = new PopupForm(popup)) {
+            using (PopupForm form = new PopupForm(popup, true)) {
                 popup.SetTemplate(form);
                 NestedDetailForm.ShowModal(form);
             }

@@ -65,10 +65,10 @@ namespace DevExpress.ExpressApp.Win.SystemModule {
             RegisterActions(components);
         }
 
-        // Save belongs to a view's own window; a popup commits through its OK button.
+        // Save belongs to a view's own window; a popup commits through its OK button, a nested window with its parent.
         protected override void OnActivated() {
             Window window = Frame as Window;
-            bool ownWindow = window != null && window.PopupAction == null;
+            bool ownWindow = window != null && window.PopupAction == null && !window.IsNested;
             SaveAction.Active.SetItemValue("OwnWindow", ownWindow);
             SaveAndCloseAction.Active.SetItemValue("OwnWindow", ownWindow && !window.IsMain);
             base.OnActivated();

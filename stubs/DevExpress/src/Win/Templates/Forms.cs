@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using DevExpress.ExpressApp.Actions;
 using DevExpress.ExpressApp.Editors;
 using DevExpress.ExpressApp.Templates;
 using DevExpress.ExpressApp.Win.Editors;
@@ -212,10 +213,11 @@ namespace DevExpress.ExpressApp.Win.Templates {
     }
 
     // A popup: the view with OK and Cancel. OK runs the action's Execute and commits; a refused commit keeps it open.
+    // A nested window has no action: OK keeps the changes, Cancel (offered for new objects) leaves them to the caller.
     internal class PopupForm : WindowForm {
-        private bool accepted;
+        internal bool Accepted { get; private set; }
 
-        public PopupForm(Window popup) : base(popup) {
+        public PopupForm(Window popup, bool withCancel) : base(popup) {
             Size = new Size(820, 560);
             ToolBar.ViewActionsOnly = true;
             ToolBar.Rebuild();
@@ -223,12 +225,15 @@ namespace DevExpress.ExpressApp.Win.Templates {
             buttons.Dock = DockStyle.Bottom;
             buttons.FlowDirection = FlowDirection.RightToLeft;
             buttons.Height = 38;
-            Button cancel = AddButton(buttons, popup.PopupAction.CancelButtonCaption ?? "Cancel");
-            Button ok = AddButton(buttons, popup.PopupAction.AcceptButtonCaption ?? "OK");
+            PopupWindowShowAction action = popup.PopupAction;
+            if (withCancel) {
+                Button cancel = AddButton(buttons, (action == null ? null : action.CancelButtonCaption) ?? "Cancel");
+                cancel.Click += delegate { Close(); };
+                CancelButton = cancel;
+            }
+            Button ok = AddButton(buttons, (action == null ? null : action.AcceptButtonCaption) ?? "OK");
             ok.Click += delegate { Accept(); };
-            cancel.Click += delegate { Close(); };
             AcceptButton = ok;
-            CancelButton = cancel;
             Controls.Add(buttons);
             ShowInTaskbar = false;
         }
@@ -248,27 +253,27 @@ namespace DevExpress.ExpressApp.Win.Templates {
                 WinApplication.ShowMessage(e.Message);
                 return false;
             }
-            accepted = true;
+            Accepted = true;
             Close();
             return true;
         }
 
         protected override void OnClosingWindow() {
-            if (!accepted) Window.CancelPopup();
+            if (!Accepted) Window.CancelPopup();
         }
     }
 
-    // An object of a nested list, edited in the parent's object space (saved with the parent).
-    internal class NestedDetailForm : Form {
+    // An object of a nested list in a window of its own (its view controllers active, their actions on the tool bar),
+    // edited in the parent's object space (saved with the parent).
+    internal static class NestedDetailForm {
         internal static bool Show(XafApplication application, ObjectSpace objectSpace, object obj, bool isNew) {
-            DetailView view = application.CreateDetailView(objectSpace, obj);
-            using (NestedDetailForm form = new NestedDetailForm()) {
-                form.Text = (isNew ? "New " : string.Empty) + view.Caption;
-                form.Size = new Size(820, 560);
-                form.ShowInTaskbar = false;
-                form.Controls.Add(new DetailViewControl(view));
-                form.Controls.Add(DialogButtons(form, isNew));
-                return ShowModal(form) == DialogResult.OK;
+            Window window = application.CreateWindow(false, null);
+            window.IsNested = true;
+            window.SetView(application.CreateDetailView(objectSpace, obj));
+            using (PopupForm form = new PopupForm(window, isNew)) {
+                window.SetTemplate(form);
+                ShowModal(form);
+                return form.Accepted;
             }
         }
 
