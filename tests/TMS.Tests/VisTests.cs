@@ -71,7 +71,7 @@ namespace TMS.Tests {
         }
 
         [Fact]
-        public void SpecifiedFilterNarrowsTheChartAndBadTextKeepsTheFilter() {
+        public void SpecifiedFilterNarrowsTheChartAndBadTextOrAnUnknownFieldKeepsTheFilter() {
             EmployeeRatingByRegion analysis;
             ChartControl chart = OpenAnalysisChart(app.CreateObjectSpace(), out analysis);
             XPBaseCollection source = (XPBaseCollection)chart.Series[0].DataSource;
@@ -81,12 +81,14 @@ namespace TMS.Tests {
             Assert.Contains("Rating", shown);
             Assert.Equal(new[] { shown }, chart.Titles[1].Lines);
 
-            string message = null;
-            SpecifyFilter(chart, "Rating >", click => WinModuleTests.WhileShown(WinModuleTests.IsMessageBox, click, box => message = WinModuleTests.MessageText(box)));
-            Assert.Contains("not valid", message);
-            Assert.Equal(shown, source.Filter.ToString());
-            Assert.Equal(new[] { shown }, chart.Titles[1].Lines);
-            Assert.Equal(new[] { "John Nilsen" }, Points(chart).Select(p => p.Key));
+            foreach (string bad in new[] { "Rating >", "Salary > 3" }) {
+                string message = null;
+                SpecifyFilter(chart, bad, click => WinModuleTests.WhileShown(WinModuleTests.IsMessageBox, click, box => message = WinModuleTests.MessageText(box)));
+                Assert.Contains("not valid", message);
+                Assert.Equal(shown, source.Filter.ToString());
+                Assert.Equal(new[] { shown }, chart.Titles[1].Lines);
+                Assert.Equal(new[] { "John Nilsen" }, Points(chart).Select(p => p.Key));
+            }
 
             SpecifyFilter(chart, "", click => click());
             Assert.Equal(2, Points(chart).Count);

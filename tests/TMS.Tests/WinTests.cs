@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.Data.Filtering;
 using DevExpress.ExpressApp;
@@ -225,6 +226,30 @@ namespace TMS.Tests {
             ((Form)window.Template).Close();
             string comments = app.CreateObjectSpace().Session.GetObjectByKey<AppraisalResult>(result.Oid).Comments;
             Assert.Equal(sentences, comments.Split(new[] { Environment.NewLine }, StringSplitOptions.None).OrderBy(s => s));
+        }
+
+        [Fact]
+        public void ANumberTypedAndSavedFromTheToolBarIsStored() {
+            Window window;
+            DetailView view = OpenDetail(null, typeof(ReviewSentence), out window);
+            Control rating = Editor<NumericPropertyEditor>(view, "Rating").WinControl;
+            rating.Controls.OfType<TextBox>().Single().Text = "4";
+            Save(window);
+            ((Form)window.Template).Close();
+            Assert.Equal(4, app.CreateObjectSpace().Session.GetObjectByKey<ReviewSentence>(((ReviewSentence)view.CurrentObject).Oid).Rating);
+        }
+
+        [Fact]
+        public void ATickedDateIsStoredAndTheSavedViewShowsItsCreator() {
+            Window window;
+            DetailView view = OpenDetail(null, typeof(Appraisal), out window);
+            Control date = Editor<DatePropertyEditor>(view, "AppraisalDate").WinControl;
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(date, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 10, date.Height / 2, 0) });
+            Save(window);
+            Assert.NotEqual("", Editor<TextPropertyEditor>(view, "CreatedBy").WinControl.Text);
+            ((Form)window.Template).Close();
+            Assert.Equal(DateTime.Today, app.CreateObjectSpace().Session.GetObjectByKey<Appraisal>(((Appraisal)view.CurrentObject).Oid).AppraisalDate);
         }
 
         [Fact]

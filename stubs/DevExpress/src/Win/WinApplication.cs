@@ -45,6 +45,7 @@ namespace DevExpress.ExpressApp.Win {
         }
 
         // Validates and commits the view's object space; a refused save is reported (naming the property) and returns false.
+        // A saved detail view shows the values set while saving.
         internal static bool TrySave(View view) {
             try {
                 view.ObjectSpace.CommitChanges();
@@ -52,6 +53,7 @@ namespace DevExpress.ExpressApp.Win {
                 ShowMessage(e.Message);
                 return false;
             }
+            if (view is DetailView) ((DetailView)view).ReadValues();
             foreach (Form open in System.Windows.Forms.Application.OpenForms) {
                 if (open is ViewForm) ((ViewForm)open).UpdateTitle();
             }

@@ -41,7 +41,7 @@ namespace DevExpress.XtraEditors {
                 box.Text = ReferenceEquals(value, null) ? "" : value.ToString();
             }
         }
-        // The text of the filter ApplyFilter will leave in place: the typed criteria when it parses, else the current one.
+        // The text of the filter ApplyFilter will leave in place: the typed criteria when it parses and applies, else the current one.
         public string FilterString {
             get {
                 CriteriaOperator parsed;
@@ -69,6 +69,9 @@ namespace DevExpress.XtraEditors {
             if (box.Text.Trim().Length == 0) return true;
             try {
                 parsed = CriteriaOperator.Parse(box.Text.Trim());
+                // A member the objects lack only fails when evaluated, so the filter is tried on them first.
+                XPBaseCollection collection = SourceControl as XPBaseCollection;
+                if (collection != null) foreach (object o in new XPCollection(collection.Session, collection.ObjectType)) parsed.Fit(o);
                 return true;
             } catch (Exception e) {
                 parseError = e.Message;

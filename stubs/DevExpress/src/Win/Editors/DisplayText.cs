@@ -7,7 +7,8 @@ using DevExpress.Xpo.Metadata;
 
 namespace DevExpress.ExpressApp.Win.Editors {
     internal static class DisplayText {
-        // A persistent object reads as its default property (else its Name, else class and key); dates without time as dates.
+        // A persistent object reads as its default property (else its Name, else class and key); dates without time as dates;
+        // enum values with spaces for underscores.
         public static string Of(object value) {
             if (value == null) return string.Empty;
             XPBaseObject persistent = value as XPBaseObject;
@@ -26,6 +27,7 @@ namespace DevExpress.ExpressApp.Win.Editors {
                 return date.TimeOfDay == TimeSpan.Zero ? date.ToShortDateString() : date.ToString("g", CultureInfo.CurrentCulture);
             }
             if (value is bool) return (bool)value ? "Yes" : "No";
+            if (value is Enum) return value.ToString().Replace('_', ' ');
             if (value is byte[]) return string.Format("({0} bytes)", ((byte[])value).Length);
             if (value is ICollection) return string.Format("({0} items)", ((ICollection)value).Count);
             return Convert.ToString(value, CultureInfo.CurrentCulture);

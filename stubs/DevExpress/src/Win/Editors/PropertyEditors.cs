@@ -119,10 +119,14 @@ namespace DevExpress.ExpressApp.Win.Editors {
             box.Maximum = decimal.MaxValue;
             box.DecimalPlaces = Fractional ? 2 : 0;
             box.ValueChanged += delegate { OnControlValueChanged(); };
+            // Typed text counts at once: the box itself takes it only when it validates, which a tool bar click does not do.
+            box.TextChanged += delegate { OnControlValueChanged(); };
             return box;
         }
         protected override object GetControlValueCore() {
-            return Convert.ChangeType(((NumericUpDown)WinControl).Value, ValueType);
+            NumericUpDown box = (NumericUpDown)WinControl;
+            decimal typed;
+            return Convert.ChangeType(decimal.TryParse(box.Text, out typed) ? typed : box.Value, ValueType);
         }
         protected override void ReadControl() {
             object value = PropertyValue;
@@ -139,6 +143,9 @@ namespace DevExpress.ExpressApp.Win.Editors {
             picker.Format = DateTimePickerFormat.Short;
             picker.ShowCheckBox = true;
             picker.ValueChanged += delegate { OnControlValueChanged(); };
+            // Mono raises no ValueChanged when the box is ticked (by a click or the space key).
+            picker.MouseDown += delegate { OnControlValueChanged(); };
+            picker.KeyPress += delegate { OnControlValueChanged(); };
             return picker;
         }
         protected override object GetControlValueCore() {
