@@ -21,7 +21,7 @@ namespace TMS.Win
             // 
             // TMSWindowsFormsApplication
             // 
-            this.ApplicationName = "Lorbero Talent Management Suite";
+            this.ApplicationName = "TMS";
             this.Modules.Add(this.module1);
             this.Modules.Add(this.module2);
             this.Modules.Add(this.module3);

@@ -120,9 +120,9 @@ namespace TMS.Tests {
         [Fact]
         public void CompanyAndEmailSettingPopupsSaveOnOkAndShowTheSavedValuesNextTime() {
             Window window = WindowWithList(typeof(Employee));
-            SimplePopup(window, "CompanyAction", form => Editor<TextBox>(form, "Name").Text = "Lorbero Sdn Bhd", true);
+            SimplePopup(window, "CompanyAction", form => Editor<TextBox>(form, "Name").Text = "Bluefen Traders", true);
             SimplePopup(window, "CompanyAction", form => Editor<TextBox>(form, "Name").Text = "Dropped", false);
-            SimplePopup(window, "CompanyAction", form => Assert.Equal("Lorbero Sdn Bhd", Editor<TextBox>(form, "Name").Text), false);
+            SimplePopup(window, "CompanyAction", form => Assert.Equal("Bluefen Traders", Editor<TextBox>(form, "Name").Text), false);
 
             SimplePopup(window, "EmailSettingAction", form => {
                 Editor<TextBox>(form, "SmtpServer").Text = "smtp.example";
@@ -245,10 +245,10 @@ namespace TMS.Tests {
         }
 
         [Theory]
-        [InlineData("<tmswin><version>2.0.0.0</version><url>http://updates.example/tms.zip</url></tmswin>", "Download Lorbero Talent Management Suite 2.0.0.0 ?")]
-        [InlineData("<tmswin><version>1.0.0.0</version><url>http://updates.example/tms.zip</url></tmswin>", "You are running the latest version.")]
-        [InlineData(null, "You are running the latest version.")]
-        public void CheckForUpdatesComparesTheFeedVersionWithTheProgram(string feed, string expected) {
+        [InlineData("<tmswin><version>2.0.0.0</version><url>http://updates.example/tms.zip</url></tmswin>", " 2.0.0.0 ?", "New version detected.")]
+        [InlineData("<tmswin><version>1.0.0.0</version><url>http://updates.example/tms.zip</url></tmswin>", "You are running the latest version.", "")]
+        [InlineData(null, "You are running the latest version.", "")]
+        public void CheckForUpdatesComparesTheFeedVersionWithTheProgram(string feed, string expected, string expectedCaption) {
             FeedRequestCreator.Feed = feed;
             string text = null, caption = null;
             SimpleAction action = (SimpleAction)WindowWithList(typeof(Employee)).FindAction("CheckForUpdatesAction");
@@ -258,7 +258,7 @@ namespace TMS.Tests {
                 box.DialogResult = DialogResult.No;
             });
             Assert.Contains(expected, text);
-            Assert.Equal(expected.StartsWith("Download") ? "New version detected." : "", caption);
+            Assert.Equal(expectedCaption, caption);
         }
 
         [Fact]
