@@ -81,7 +81,7 @@ namespace TMS.Tests {
             Assert.Contains("Rating", shown);
             Assert.Equal(new[] { shown }, chart.Titles[1].Lines);
 
-            foreach (string bad in new[] { "Rating >", "Salary > 3" }) {
+            foreach (string bad in new[] { "Rating >", "Salary > 3", "Rating > 0 Or Salary > 3" }) {
                 string message = null;
                 SpecifyFilter(chart, bad, click => WinModuleTests.WhileShown(WinModuleTests.IsMessageBox, click, box => message = WinModuleTests.MessageText(box)));
                 Assert.Contains("not valid", message);

@@ -232,11 +232,22 @@ namespace TMS.Tests {
         public void ANumberTypedAndSavedFromTheToolBarIsStored() {
             Window window;
             DetailView view = OpenDetail(null, typeof(ReviewSentence), out window);
-            Control rating = Editor<NumericPropertyEditor>(view, "Rating").WinControl;
-            rating.Controls.OfType<TextBox>().Single().Text = "4";
+            Func<TextBox> rating = () => Editor<NumericPropertyEditor>(view, "Rating").WinControl.Controls.OfType<TextBox>().Single();
+            rating().Text = "4";
             Save(window);
             ((Form)window.Template).Close();
             Assert.Equal(4, app.CreateObjectSpace().Session.GetObjectByKey<ReviewSentence>(((ReviewSentence)view.CurrentObject).Oid).Rating);
+
+            // Reopened, emptied and typed into; typing a number too large for the integer field leaves it as it was.
+            view = OpenDetail(app.CreateObjectSpace().Session.GetObjectByKey<ReviewSentence>(((ReviewSentence)view.CurrentObject).Oid), null, out window);
+            rating().Text = "";
+            rating().AppendText("9");
+            Save(window);
+            rating().Text = "";
+            foreach (char digit in "99999999999") rating().AppendText(digit.ToString());
+            Save(window);
+            ((Form)window.Template).Close();
+            Assert.Equal(9, app.CreateObjectSpace().Session.GetObjectByKey<ReviewSentence>(((ReviewSentence)view.CurrentObject).Oid).Rating);
         }
 
         [Fact]

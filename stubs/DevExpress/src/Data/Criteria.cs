@@ -18,6 +18,8 @@ namespace DevExpress.Data.Filtering {
 
         internal abstract object Eval(object target);
         internal abstract void Write(StringBuilder sb);
+        // Throws for a member the type lacks, as evaluating would; returns the operand's type where it is a member path.
+        internal virtual Type CheckMembers(Type type) { return null; }
 
         public object Evaluate(object target) { return Eval(target); }
 
@@ -118,6 +120,12 @@ namespace DevExpress.Data.Filtering {
             }
         }
 
+        internal override Type CheckMembers(Type type) {
+            Left.CheckMembers(type);
+            Right.CheckMembers(type);
+            return null;
+        }
+
         internal override void Write(StringBuilder sb) {
             Left.Write(sb);
             sb.Append(' ').Append(texts[(int)OperatorType]).Append(' ');
@@ -136,6 +144,16 @@ namespace DevExpress.Data.Filtering {
                 v = GetMember(v, part);
             }
             return v;
+        }
+
+        internal override Type CheckMembers(Type type) {
+            foreach (string part in Path.Split('.')) {
+                if (type == null) return null;
+                MemberInfo mi = XPClassInfo.FindDeclaredMember(type, part);
+                if (mi == null) throw new InvalidOperationException("The property '" + part + "' does not exist in " + type.Name + ".");
+                type = mi is PropertyInfo ? ((PropertyInfo)mi).PropertyType : ((FieldInfo)mi).FieldType;
+            }
+            return type;
         }
 
         internal override void Write(StringBuilder sb) { sb.Append('[').Append(Path).Append(']'); }
@@ -160,6 +178,12 @@ namespace DevExpress.Data.Filtering {
             return Right.Fit(target);
         }
 
+        internal override Type CheckMembers(Type type) {
+            Left.CheckMembers(type);
+            Right.CheckMembers(type);
+            return null;
+        }
+
         internal override void Write(StringBuilder sb) {
             sb.Append('(');
             Left.Write(sb);
@@ -176,6 +200,11 @@ namespace DevExpress.Data.Filtering {
 
         internal override object Eval(object target) {
             return IsNullTest ? Operand.Eval(target) == null : !Operand.Fit(target);
+        }
+
+        internal override Type CheckMembers(Type type) {
+            Operand.CheckMembers(type);
+            return null;
         }
 
         internal override void Write(StringBuilder sb) {
@@ -217,6 +246,14 @@ namespace DevExpress.Data.Filtering {
                 default:
                     return values.Count == 0 ? null : values.Aggregate((x, y) => Compare(x, y) >= 0 ? x : y);
             }
+        }
+
+        internal override Type CheckMembers(Type type) {
+            Type items = new OperandProperty(Collection).CheckMembers(type);
+            Type element = items != null && items.IsGenericType ? items.GetGenericArguments()[0] : null;
+            if (!ReferenceEquals(Condition, null)) Condition.CheckMembers(element);
+            if (!ReferenceEquals(Operand, null)) Operand.CheckMembers(element);
+            return null;
         }
 
         internal override void Write(StringBuilder sb) {

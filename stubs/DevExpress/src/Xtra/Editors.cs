@@ -69,9 +69,9 @@ namespace DevExpress.XtraEditors {
             if (box.Text.Trim().Length == 0) return true;
             try {
                 parsed = CriteriaOperator.Parse(box.Text.Trim());
-                // A member the objects lack only fails when evaluated, so the filter is tried on them first.
+                // A member the class lacks would only fail when evaluated, so the members named are checked first.
                 XPBaseCollection collection = SourceControl as XPBaseCollection;
-                if (collection != null) foreach (object o in new XPCollection(collection.Session, collection.ObjectType)) parsed.Fit(o);
+                if (collection != null) parsed.CheckMembers(collection.ObjectType);
                 return true;
             } catch (Exception e) {
                 parseError = e.Message;

@@ -102,6 +102,7 @@ namespace DevExpress.ExpressApp.Win.Editors {
     }
 
     internal class NumericPropertyEditor : WinPropertyEditor {
+        private object lastRead;
         public NumericPropertyEditor(Type objectType, DictionaryNode info) : base(objectType, info) { }
         internal static bool IsNumeric(Type type) {
             switch (Type.GetTypeCode(type)) {
@@ -124,12 +125,17 @@ namespace DevExpress.ExpressApp.Win.Editors {
             return box;
         }
         protected override object GetControlValueCore() {
-            NumericUpDown box = (NumericUpDown)WinControl;
+            // Text that does not parse or fit the member's type leaves the object as it was last read (the box's Value would refill the text).
             decimal typed;
-            return Convert.ChangeType(decimal.TryParse(box.Text, out typed) ? typed : box.Value, ValueType);
+            if (!decimal.TryParse(WinControl.Text, out typed)) return lastRead;
+            try {
+                return Convert.ChangeType(typed, ValueType);
+            } catch (OverflowException) {
+                return lastRead;
+            }
         }
         protected override void ReadControl() {
-            object value = PropertyValue;
+            object value = lastRead = PropertyValue;
             ((NumericUpDown)WinControl).Value = value == null ? 0 : Convert.ToDecimal(value);
             WinControl.Enabled = AllowEdit;
         }
