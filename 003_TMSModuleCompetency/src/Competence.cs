@@ -66,17 +66,17 @@ namespace TMS.Module.Competency {
         }
 
         /// <summary>
-        /// Looks up the current security user in this session. If no user is found, for example
-        /// during a database update, the existing value is kept.
+        /// Looks up the current security user in this session on the first save. If no user is
+        /// found, for example during a database update, the existing value is kept.
         /// </summary>
         protected override void OnSaving()
         {
             base.OnSaving();
 
-            // Runs on every save, so the value records whoever saved last.
+            // Only the first save records the user; later saves by others keep the creator.
             User _createdBy = Session.GetObjectByKey<User>(SecuritySystem.CurrentUserId);
 
-            if (_createdBy != null)
+            if (_createdBy != null && Session.IsNewObject(this))
             {
                 _CreatedBy = _createdBy.Oid.ToString();
             }

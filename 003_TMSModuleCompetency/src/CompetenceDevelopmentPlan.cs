@@ -63,7 +63,7 @@ namespace TMS.Module.Competency {
         /// This is the single side of the association named after
         /// Competence.CompetenceDevelopmentPlans. Setting it adds the plan to that collection.
         /// </summary>
-        [Association("Competence-CompetenceDevelopmentPlans", typeof(CompetenceProfile))]
+        [Association("Competence-CompetenceDevelopmentPlans", typeof(Competence))]
         public Competence Competence
         {
             get { return competence; }
@@ -78,12 +78,15 @@ namespace TMS.Module.Competency {
         }
 
         /// <summary>
-        /// Runs on every save, so the stored value is the date of the latest save, with no time
-        /// part.
+        /// Stamps the date of the first save, with no time part; later saves keep it.
         /// </summary>
         protected override void OnSaving()
         {
-            _CreatedDate = DateTime.Today;
+            base.OnSaving();
+            if (Session.IsNewObject(this))
+            {
+                _CreatedDate = DateTime.Today;
+            }
         }
     }
 }

@@ -62,12 +62,15 @@ namespace TMS.Module.Competency {
         }
 
         /// <summary>
-        /// Runs on every save, so the stored value is the date of the latest save, with no time
-        /// part.
+        /// Stamps the date of the first save, with no time part; later saves keep it.
         /// </summary>
         protected override void OnSaving()
         {
-            _CreatedDate = DateTime.Today;
+            base.OnSaving();
+            if (Session.IsNewObject(this))
+            {
+                _CreatedDate = DateTime.Today;
+            }
         }
     }
 }

@@ -84,12 +84,15 @@ namespace TMS.Module.Competency {
         }
 
         /// <summary>
-        /// Runs on every save, so the stored value is the date of the latest save. DateTime.Today
-        /// carries no time part.
+        /// Stamps the date of the first save, with no time part; later saves keep it.
         /// </summary>
         protected override void OnSaving()
         {
-            _CreatedDate = DateTime.Today;
+            base.OnSaving();
+            if (Session.IsNewObject(this))
+            {
+                _CreatedDate = DateTime.Today;
+            }
         }
     }
 }

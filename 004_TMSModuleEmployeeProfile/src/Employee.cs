@@ -352,6 +352,7 @@ namespace TMS.Module.EmployeeProfile {
         /// </summary>
         protected override void OnSaving()
         {
+            base.OnSaving();
             // A null criteria makes FindObject return an arbitrary first Company; if none exists,
             // the employee's company becomes null.
             Company currentCompany = Session.FindObject<Company>(null);

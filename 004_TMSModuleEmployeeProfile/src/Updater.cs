@@ -319,8 +319,11 @@ namespace TMS.Module.EmployeeProfile {
 
                 // Resource name is namespace + "EmbeddedReports." + report name + ".repx"; if
                 // absent, the stream is null.
-                report.LoadLayout(GetType().Assembly.GetManifestResourceStream(
-                    "TMS.Module.EmployeeProfile.EmbeddedReports." + reportName + ".repx"));
+                using (System.IO.Stream layout = GetType().Assembly.GetManifestResourceStream(
+                    "TMS.Module.EmployeeProfile.EmbeddedReports." + reportName + ".repx"))
+                {
+                    report.LoadLayout(layout);
+                }
 
                 // Stores the serialized layout into reportData; Save below then commits the row.
                 reportData.SaveXtraReport(report);

@@ -244,7 +244,10 @@ namespace TMS.Module.Performance {
 
         // The resource name is the namespace prefix plus the exact report name plus ".repx". A
         // renamed report string must match the embedded file name, or the stream is null.
-        xafReport.LoadLayout(GetType().Assembly.GetManifestResourceStream("TMS.Module.Performance.EmbeddedReports." + reportName + ".repx"));
+        using (System.IO.Stream layout = GetType().Assembly.GetManifestResourceStream("TMS.Module.Performance.EmbeddedReports." + reportName + ".repx"))
+        {
+          xafReport.LoadLayout(layout);
+        }
 
         report.SaveXtraReport(xafReport);
         report.Save();

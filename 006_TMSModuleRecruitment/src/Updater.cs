@@ -232,7 +232,9 @@ namespace TMS.Module.Recruitment {
                 // The resource path is "TMS.Module.Recruitment.EmbeddedReports." plus the report
                 // name plus ".repx". If that resource is missing, the stream passed to LoadLayout
                 // is null.
-                report.LoadLayout(this.GetType().Assembly.GetManifestResourceStream("TMS.Module.Recruitment.EmbeddedReports." + reportName + ".repx"));
+                using (System.IO.Stream layout = this.GetType().Assembly.GetManifestResourceStream("TMS.Module.Recruitment.EmbeddedReports." + reportName + ".repx")) {
+                    report.LoadLayout(layout);
+                }
                 candidatesDataReport.SaveXtraReport(report);
                 candidatesDataReport.Save();
             }

@@ -71,17 +71,15 @@ namespace TMS.Module.Semantic {
             ObjectSpace os = Application.CreateObjectSpace();
             
             Store store = Store.Create ("sqlite:rdf:data source=tms.db3");
-            // Every imported name is attached to this single subject, so it ends up with one
-            // foaf:name per employee.
-            Entity me = "http://www.example.org/me";
-            
-            store.Add(new Statement (me, rdftype, foafPerson));
+            // Each employee becomes a foaf:Person of its own, identified by the employee's key.
+            string employees = "http://www.example.org/employees/";
             
             // This loop allows us to insert a collection of employees into the rdf store
             XPCollection emp = new XPCollection(os.Session, typeof(Employee));
             foreach(Employee employee in emp) {
-                // The full name is stored as a plain literal. With three employees, this adds
-                // three name statements to the same subject.
+                Entity me = employees + employee.Oid;
+                store.Add(new Statement (me, rdftype, foafPerson));
+                // The full name is stored as a plain literal, one name statement per person.
                 store.Add(new Statement (me, foafname, (Literal)employee.FullName) );
             }
             string title = "Import RDF";

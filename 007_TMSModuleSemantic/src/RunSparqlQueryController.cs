@@ -53,6 +53,8 @@ namespace TMS.Module.Semantic {
                 // Only query syntax errors are caught and shown. Other exceptions from the engine
                 // or store propagate.
                 MessageBox.Show("Error Message:" + e1, "Exception", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            } finally {
+                store.Dispose();
             }
         }
         private void RunSparqlQueryController_Activated(object sender, EventArgs e){

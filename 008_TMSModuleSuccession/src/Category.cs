@@ -23,7 +23,6 @@ namespace TMS.Module.Succession {
                 return name;
             }
             set {
-                name = value;
                 SetPropertyValue("Name", ref name, value);
             }
         }

@@ -189,8 +189,7 @@ namespace TMS.Module.Succession
 
 
         /// <summary>
-        /// Runs on every save, so CreatedBy and Company are rewritten each time, not just at
-        /// creation.
+        /// CreatedBy is set on the first save only; Company is rewritten on every save.
         /// </summary>
         protected override void OnSaving()
         {
@@ -198,7 +197,7 @@ namespace TMS.Module.Succession
 
             // With no user matched to the current id, the previous CreatedBy is kept.
             User user = Session.GetObjectByKey<User>(SecuritySystem.CurrentUserId);
-            if (user != null)
+            if (user != null && Session.IsNewObject(this))
             {
                 // Stores the user's Oid as text, not a user name.
                 _CreatedBy = user.Oid.ToString();

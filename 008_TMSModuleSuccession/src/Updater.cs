@@ -129,7 +129,10 @@ namespace TMS.Module.Succession
                 // Resource name is namespace, folder, report name and extension, e.g.
                 // "TMS.Module.Succession.EmbeddedReports.Succession - Employee Succession Plan
                 // Report.repx".
-                report.LoadLayout(this.GetType().Assembly.GetManifestResourceStream("TMS.Module.Succession.EmbeddedReports." + reportName + ".repx"));
+                using (System.IO.Stream layout = this.GetType().Assembly.GetManifestResourceStream("TMS.Module.Succession.EmbeddedReports." + reportName + ".repx"))
+                {
+                    report.LoadLayout(layout);
+                }
 
                 employeeReport.SaveXtraReport(report);
                 employeeReport.Save();

@@ -24,7 +24,7 @@ namespace TMS.Module.Win
             string url = "";
             try
             {
-                string xmlUrl = "http://updates.example/tms_win_version.xml";
+                string xmlUrl = "https://updates.example/tms_win_version.xml";
                 XmlTextReader reader = new XmlTextReader(xmlUrl);
                 reader.DtdProcessing = DtdProcessing.Ignore;
                 reader.MoveToContent();
@@ -58,7 +58,11 @@ namespace TMS.Module.Win
             {
             }
             Version currentVersion = Assembly.GetExecutingAssembly().GetName().Version;
-            if (currentVersion.CompareTo(version) < 0)
+            if (version == null)
+            {
+                MessageBox.Show("Could not check for updates: the update server sent no version.");
+            }
+            else if (currentVersion.CompareTo(version) < 0)
             {
                 string msg = "New version detected.";
                 string prompt = "Download Lorbero Talent Management Suite " + version + " ?";
@@ -66,7 +70,7 @@ namespace TMS.Module.Win
                 {
                     Uri downloadUri;
                     if (Uri.TryCreate(url, UriKind.Absolute, out downloadUri)
-                        && (downloadUri.Scheme == Uri.UriSchemeHttp || downloadUri.Scheme == Uri.UriSchemeHttps))
+                        && downloadUri.Scheme == Uri.UriSchemeHttps)
                     {
                         Process.Start(url);
                     }

@@ -49,6 +49,7 @@ namespace TMS.Module.Win
             ObjectSpace os = Application.CreateObjectSpace();
             ImportDataForm frmTemp = new ImportDataForm(os);
             frmTemp.ShowDialog();
+            frmTemp.Dispose();
         }
     }
 }

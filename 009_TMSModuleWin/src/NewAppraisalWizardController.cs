@@ -54,6 +54,7 @@ namespace TMS.Module.Win
             ObjectSpace os = Application.CreateObjectSpace();
             NewAppraisalWizardForm frmTemp = new NewAppraisalWizardForm(os);
             frmTemp.ShowDialog();
+            frmTemp.Dispose();
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using DevExpress.Data.Filtering;
 using DevExpress.ExpressApp;
 using DevExpress.ExpressApp.Updating;
@@ -118,7 +119,7 @@ namespace TMS.Tests {
         }
 
         [Fact]
-        public void SavingStampsCompanyAndCurrentUser() {
+        public void SavingStampsCompanyAndCreatorAndLaterSavesKeepTheCreator() {
             UnitOfWork uow = new UnitOfWork(Open());
             Company company = Company.GetInstance(uow);
             User user = new User(uow) { UserName = "admin" };
@@ -142,6 +143,30 @@ namespace TMS.Tests {
             Succession s = fresh.GetObjectByKey<Succession>(succession.Oid);
             Assert.Equal(company.Oid, s.Company.Oid);
             Assert.Equal("Ann Lee", s.Name);
+
+            // Another user edits and saves on a later day: creator and creation date stay.
+            BaseObject[] dated = { new CompetenceDevelopmentPlan(uow), new CompetenceProfile(uow), new LearningAction(uow), new LearningResource(uow) };
+            uow.CommitChanges();
+            User other = new User(uow) { UserName = "other" };
+            uow.CommitChanges();
+            SecuritySystem.SetUser(other.Oid, "other");
+            UnitOfWork later = new UnitOfWork(Open());
+            later.GetObjectByKey<Appraisal>(appraisal.Oid).Goals = "edited";
+            later.GetObjectByKey<Objective>(objective.Oid).Name = "edited";
+            later.GetObjectByKey<Competence>(competence.Oid).Name = "edited";
+            later.GetObjectByKey<Succession>(succession.Oid).Name = "edited";
+            foreach (BaseObject d in dated) {
+                BaseObject loaded = (BaseObject)later.GetObjectByKey(d.GetType(), d.Oid);
+                d.GetType().GetField("_CreatedDate", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(loaded, new DateTime(2020, 1, 2));
+                d.GetType().GetProperty("Title").SetValue(loaded, "edited");
+            }
+            later.CommitChanges();
+            fresh = new Session(Open());
+            Assert.Equal(user.Oid.ToString(), fresh.GetObjectByKey<Appraisal>(appraisal.Oid).CreatedBy);
+            Assert.Equal(user.Oid.ToString(), fresh.GetObjectByKey<Objective>(objective.Oid).CreatedBy);
+            Assert.Equal(user.Oid.ToString(), fresh.GetObjectByKey<Competence>(competence.Oid).CreatedBy);
+            Assert.Equal(user.Oid.ToString(), fresh.GetObjectByKey<Succession>(succession.Oid).CreatedBy);
+            Assert.All(dated, d => Assert.Equal(new DateTime(2020, 1, 2), d.GetType().GetProperty("CreatedDate").GetValue(fresh.GetObjectByKey(d.GetType(), d.Oid))));
         }
 
         [Fact]
@@ -249,7 +274,10 @@ namespace TMS.Tests {
             uow.CommitChanges();
             Assert.Equal(plan.Oid, new Session(Open()).GetObjectByKey<Competence>(java.Oid).CompetenceDevelopmentPlans.Single().Oid);
 
+            bool renamed = false;
+            succession.PropertyChanged += (sender, e) => renamed |= e.PropertyName == "Name";
             succession.Name = "Plan B";
+            Assert.True(renamed);
             uow.CommitChanges();
             Assert.Equal("Plan B", new Session(Open()).GetObjectByKey<Succession>(succession.Oid).Name);
 

@@ -98,15 +98,15 @@ namespace TMS.Tests {
         }
 
         [Fact]
-        public void ImportRdfStoresEachEmployeeNameOnceAndLogsThem() {
+        public void ImportRdfStoresEachEmployeeAsAPersonWithOneNameAndLogsThem() {
             Assert.Equal(new[] { "Data imported successfully into triple store." }, ImportRdf());
             ImportRdf();
 
             using (Store store = Store.Create("sqlite:rdf:data source=" + Path.Combine(fixture.Folder, "tms.db3"))) {
                 Entity[] people = store.SelectSubjects("http://www.w3.org/1999/02/22-rdf-syntax-ns#type", (Entity)"http://xmlns.com/foaf/0.1/Person");
-                Assert.Equal(new[] { "http://www.example.org/me" }, people.Select(p => p.ToString()));
+                Assert.Equal(2, people.Length);
                 Assert.Equal(new[] { "John Nilsen", "Mary Tellitson" },
-                    store.SelectObjects(people[0], "http://xmlns.com/foaf/0.1/name").Select(o => o.ToString()).OrderBy(n => n));
+                    people.Select(p => store.SelectObjects(p, "http://xmlns.com/foaf/0.1/name").Single().ToString()).OrderBy(n => n));
             }
             string log = File.ReadAllText(Path.Combine(fixture.Folder, "Tracer.log"));
             Assert.Contains("John Nilsen", log);

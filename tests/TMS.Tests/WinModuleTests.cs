@@ -27,7 +27,7 @@ namespace TMS.Tests {
         public WinModuleFixture() {
             App.ConnectionString = "Data Source=" + DatabaseFile;
             App.Setup();
-            WebRequest.RegisterPrefix("http://updates.example/", new FeedRequestCreator());
+            WebRequest.RegisterPrefix("https://updates.example/", new FeedRequestCreator());
         }
         public void Dispose() {
             File.Delete(DatabaseFile);
@@ -245,9 +245,10 @@ namespace TMS.Tests {
         }
 
         [Theory]
-        [InlineData("<tmswin><version>2.0.0.0</version><url>http://updates.example/tms.zip</url></tmswin>", " 2.0.0.0 ?", "New version detected.")]
-        [InlineData("<tmswin><version>1.0.0.0</version><url>http://updates.example/tms.zip</url></tmswin>", "You are running the latest version.", "")]
-        [InlineData(null, "You are running the latest version.", "")]
+        [InlineData("<tmswin><version>2.0.0.0</version><url>https://updates.example/tms.zip</url></tmswin>", " 2.0.0.0 ?", "New version detected.")]
+        [InlineData("<tmswin><version>1.0.0.0</version><url>https://updates.example/tms.zip</url></tmswin>", "You are running the latest version.", "")]
+        [InlineData(null, "Could not check for updates", "")]
+        [InlineData("<html><body>Not found</body></html>", "Could not check for updates", "")]
         public void CheckForUpdatesComparesTheFeedVersionWithTheProgram(string feed, string expected, string expectedCaption) {
             FeedRequestCreator.Feed = feed;
             string text = null, caption = null;

@@ -16,7 +16,7 @@ namespace TMS.Module.Performance.Appraisals
 
     /// <summary>
     /// An employee review. It stores a running total and a count of category ratings, and it stamps
-    /// the creator and company on every save.
+    /// the creator on the first save and the company on every save.
     /// </summary>
     [NavigationItem("Performance")]
     [DefaultProperty("Oid")]
@@ -196,9 +196,9 @@ namespace TMS.Module.Performance.Appraisals
             UpdateCount();
         }
         [Association("Appraisal-AppraisalResults", typeof(AppraisalResult)), Aggregated]
-        public XPCollection AppraisalResults
+        public XPCollection<AppraisalResult> AppraisalResults
         {
-            get { return GetCollection("AppraisalResults"); }
+            get { return GetCollection<AppraisalResult>("AppraisalResults"); }
         }
         [Association("Appraisal-AppraisalObjectives", typeof(AppraisalObjective)), Aggregated]
         public XPCollection AppraisalObjectives
@@ -227,14 +227,14 @@ namespace TMS.Module.Performance.Appraisals
             base.AfterConstruction();
         }
         /// <summary>
-        /// Runs on every save, not just the first. CreatedBy therefore becomes the user who saved
-        /// last, and it is left unchanged when no user resolves.
+        /// CreatedBy is set on the first save only, so later saves by others keep the creator; it
+        /// is left unchanged when no user resolves.
         /// </summary>
         protected override void OnSaving()
         {
             base.OnSaving();
             User user = Session.GetObjectByKey<User>(SecuritySystem.CurrentUserId);
-            if (user != null) { _CreatedBy = user.Oid.ToString(); }
+            if (user != null && Session.IsNewObject(this)) { _CreatedBy = user.Oid.ToString(); }
             // With null criteria this takes whichever Company row is found first, which is correct
             // only when a single company exists.
             Company company = Session.FindObject<Company>(null);

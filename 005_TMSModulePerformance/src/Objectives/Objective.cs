@@ -142,8 +142,7 @@ namespace TMS.Module.Performance.Objectives
         #region Event Handling
 
         /// <summary>
-        /// Runs on every save, so CreatedBy is overwritten with whoever saved last, not kept from
-        /// creation.
+        /// CreatedBy is set on the first save only, so later saves by others keep the creator.
         /// </summary>
         protected override void OnSaving()
         {
@@ -152,7 +151,7 @@ namespace TMS.Module.Performance.Objectives
             // No user is found when security is off or the id is unknown; CreatedBy then keeps its
             // previous value.
             User user = Session.GetObjectByKey<User>(SecuritySystem.CurrentUserId);
-            if (user != null)
+            if (user != null && Session.IsNewObject(this))
             {
                 // The user's Oid is stored as text, not as a reference.
                 _CreatedBy = user.Oid.ToString();

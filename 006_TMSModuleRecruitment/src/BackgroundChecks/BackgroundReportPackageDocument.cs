@@ -13,10 +13,9 @@ using TMS.Module.Recruitment.Candidates;
 
 namespace TMS.Module.Recruitment.BackgroundChecks {
     /// <summary>
-    /// A link to a document filed with a background report package. The attribute names the
-    /// lowercase field "uri", not the property Uri.
+    /// A link to a document filed with a background report package, shown by its Uri.
     /// </summary>
-    [DefaultProperty("uri")]
+    [DefaultProperty("Uri")]
     public class BackgroundReportPackageDocument : BaseObject {
 
         /// <summary>

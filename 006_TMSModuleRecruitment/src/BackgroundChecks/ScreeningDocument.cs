@@ -13,10 +13,9 @@ using TMS.Module.Recruitment.Candidates;
 
 namespace TMS.Module.Recruitment.BackgroundChecks {
     /// <summary>
-    /// A document link attached to one screening. The attribute names the field "uri", not the
-    /// property.
+    /// A document link attached to one screening, shown by its Uri.
     /// </summary>
-    [DefaultProperty("uri")]
+    [DefaultProperty("Uri")]
     public class ScreeningDocument : BaseObject { 
 
         private String uri;
