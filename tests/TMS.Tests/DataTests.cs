@@ -146,7 +146,6 @@ namespace TMS.Tests {
 
             // Another user edits and saves on a later day: creator and creation date stay.
             BaseObject[] dated = { new CompetenceDevelopmentPlan(uow), new CompetenceProfile(uow), new LearningAction(uow), new LearningResource(uow) };
-            uow.CommitChanges();
             User other = new User(uow) { UserName = "other" };
             uow.CommitChanges();
             SecuritySystem.SetUser(other.Oid, "other");

@@ -131,7 +131,7 @@ namespace DevExpress.Xpo.Metadata {
             get {
                 DefaultPropertyAttribute a = (DefaultPropertyAttribute)Attribute.GetCustomAttribute(ClassType, typeof(DefaultPropertyAttribute), true);
                 if (a == null || string.IsNullOrEmpty(a.Name)) return null;
-                return Members.FirstOrDefault(m => m.Name == a.Name) ?? FindMember(a.Name);
+                return FindMember(a.Name);
             }
         }
 
