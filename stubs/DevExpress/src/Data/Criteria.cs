@@ -249,8 +249,8 @@ namespace DevExpress.Data.Filtering {
         }
 
         internal override Type CheckMembers(Type type) {
-            Type items = new OperandProperty(Collection).CheckMembers(type);
-            Type element = items != null && items.IsGenericType ? items.GetGenericArguments()[0] : null;
+            Type collectionType = new OperandProperty(Collection).CheckMembers(type);
+            Type element = collectionType != null && collectionType.IsGenericType ? collectionType.GetGenericArguments()[0] : null;
             if (!ReferenceEquals(Condition, null)) Condition.CheckMembers(element);
             if (!ReferenceEquals(Operand, null)) Operand.CheckMembers(element);
             return null;

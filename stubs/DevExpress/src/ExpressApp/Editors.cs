@@ -67,7 +67,7 @@ namespace DevExpress.ExpressApp.Editors {
         }
     }
 
-    // The editor used when no UI supplies one: its "control" is the value it last read or was given.
+    // The editor used when no UI supplies one: it is its own "control", holding in Value what it last read or was given.
     internal class PlainPropertyEditor : PropertyEditor {
         private object value;
         public PlainPropertyEditor(Type objectType, DictionaryNode info) : base(objectType, info) { }

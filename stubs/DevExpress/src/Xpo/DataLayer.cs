@@ -42,7 +42,7 @@ namespace DevExpress.Xpo {
 
         public XPDictionary Dictionary { get; private set; }
 
-        internal static string Q(string name) { return "\"" + name.Replace("\"", "\"\"") + "\""; }
+        internal static string Quote(string name) { return "\"" + name.Replace("\"", "\"\"") + "\""; }
 
         internal static string LinkTable(XPMemberInfo m) { return m.AssociationName; }
 
@@ -73,23 +73,23 @@ namespace DevExpress.Xpo {
                 HashSet<string> existing = Columns(ci.TableName);
                 List<XPMemberInfo> members = ci.PersistentMembers.Where(m => m != ci.KeyProperty).ToList();
                 if (existing.Count == 0) {
-                    Execute("CREATE TABLE " + Q(ci.TableName) + " (" + Q(ci.KeyProperty.MappingField) + " TEXT PRIMARY KEY"
-                        + string.Concat(members.Select(m => ", " + Q(m.MappingField) + " " + ColumnType(m))) + ")");
+                    Execute("CREATE TABLE " + Quote(ci.TableName) + " (" + Quote(ci.KeyProperty.MappingField) + " TEXT PRIMARY KEY"
+                        + string.Concat(members.Select(m => ", " + Quote(m.MappingField) + " " + ColumnType(m))) + ")");
                 } else {
                     foreach (XPMemberInfo m in members) {
-                        if (existing.Add(m.MappingField)) Execute("ALTER TABLE " + Q(ci.TableName) + " ADD COLUMN " + Q(m.MappingField) + " " + ColumnType(m));
+                        if (existing.Add(m.MappingField)) Execute("ALTER TABLE " + Quote(ci.TableName) + " ADD COLUMN " + Quote(m.MappingField) + " " + ColumnType(m));
                     }
                 }
                 foreach (XPMemberInfo m in ci.CollectionMembers.Where(x => x.IsManyToMany)) {
                     if (!ensured.Add("link:" + LinkTable(m))) continue;
-                    Execute("CREATE TABLE IF NOT EXISTS " + Q(LinkTable(m)) + " (" + Q(m.Name) + " TEXT, " + Q(m.AssociatedMember.Name) + " TEXT)");
+                    Execute("CREATE TABLE IF NOT EXISTS " + Quote(LinkTable(m)) + " (" + Quote(m.Name) + " TEXT, " + Quote(m.AssociatedMember.Name) + " TEXT)");
                 }
             }
         }
 
         HashSet<string> Columns(string table) {
             HashSet<string> result = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-            using (SqliteCommand cmd = Command("PRAGMA table_info(" + Q(table) + ")"))
+            using (SqliteCommand cmd = Command("PRAGMA table_info(" + Quote(table) + ")"))
             using (IDataReader r = cmd.ExecuteReader()) {
                 while (r.Read()) result.Add(r.GetString(1));
             }
@@ -99,7 +99,7 @@ namespace DevExpress.Xpo {
         internal List<Dictionary<string, object>> Select(XPClassInfo ci, string column, object value) {
             EnsureClass(ci);
             List<Dictionary<string, object>> rows = new List<Dictionary<string, object>>();
-            string sql = "SELECT * FROM " + Q(ci.TableName) + (column != null ? " WHERE " + Q(column) + " = @p0" : "") + " ORDER BY rowid";
+            string sql = "SELECT * FROM " + Quote(ci.TableName) + (column != null ? " WHERE " + Quote(column) + " = @p0" : "") + " ORDER BY rowid";
             lock (this) {
                 using (SqliteCommand cmd = column != null ? Command(sql, value) : Command(sql))
                 using (IDataReader r = cmd.ExecuteReader()) {
@@ -115,25 +115,25 @@ namespace DevExpress.Xpo {
 
         internal void Insert(XPClassInfo ci, IList<KeyValuePair<string, object>> values) {
             EnsureClass(ci);
-            string cols = string.Join(", ", values.Select(v => Q(v.Key)));
+            string cols = string.Join(", ", values.Select(v => Quote(v.Key)));
             string pars = string.Join(", ", values.Select((v, i) => "@p" + i));
-            Execute("INSERT INTO " + Q(ci.TableName) + " (" + cols + ") VALUES (" + pars + ")", values.Select(v => v.Value).ToArray());
+            Execute("INSERT INTO " + Quote(ci.TableName) + " (" + cols + ") VALUES (" + pars + ")", values.Select(v => v.Value).ToArray());
         }
 
         internal void Update(XPClassInfo ci, object key, IList<KeyValuePair<string, object>> values) {
             if (values.Count == 0) return;
             EnsureClass(ci);
-            string sets = string.Join(", ", values.Select((v, i) => Q(v.Key) + " = @p" + i));
+            string sets = string.Join(", ", values.Select((v, i) => Quote(v.Key) + " = @p" + i));
             List<object> args = values.Select(v => v.Value).ToList();
             args.Add(key);
-            Execute("UPDATE " + Q(ci.TableName) + " SET " + sets + " WHERE " + Q(ci.KeyProperty.MappingField) + " = @p" + values.Count, args.ToArray());
+            Execute("UPDATE " + Quote(ci.TableName) + " SET " + sets + " WHERE " + Quote(ci.KeyProperty.MappingField) + " = @p" + values.Count, args.ToArray());
         }
 
         internal void Delete(XPClassInfo ci, object key) {
             EnsureClass(ci);
-            Execute("DELETE FROM " + Q(ci.TableName) + " WHERE " + Q(ci.KeyProperty.MappingField) + " = @p0", key);
+            Execute("DELETE FROM " + Quote(ci.TableName) + " WHERE " + Quote(ci.KeyProperty.MappingField) + " = @p0", key);
             foreach (XPMemberInfo m in ci.CollectionMembers.Where(x => x.IsManyToMany)) {
-                Execute("DELETE FROM " + Q(LinkTable(m)) + " WHERE " + Q(m.AssociatedMember.Name) + " = @p0", key);
+                Execute("DELETE FROM " + Quote(LinkTable(m)) + " WHERE " + Quote(m.AssociatedMember.Name) + " = @p0", key);
             }
         }
 
@@ -141,7 +141,7 @@ namespace DevExpress.Xpo {
             EnsureClass(m.Owner);
             List<string> keys = new List<string>();
             lock (this) {
-                using (SqliteCommand cmd = Command("SELECT " + Q(m.Name) + " FROM " + Q(LinkTable(m)) + " WHERE " + Q(m.AssociatedMember.Name) + " = @p0 ORDER BY rowid", ownerKey))
+                using (SqliteCommand cmd = Command("SELECT " + Quote(m.Name) + " FROM " + Quote(LinkTable(m)) + " WHERE " + Quote(m.AssociatedMember.Name) + " = @p0 ORDER BY rowid", ownerKey))
                 using (IDataReader r = cmd.ExecuteReader()) {
                     while (r.Read()) if (!r.IsDBNull(0)) keys.Add(r.GetString(0));
                 }
@@ -150,11 +150,11 @@ namespace DevExpress.Xpo {
         }
 
         internal void AddLink(XPMemberInfo m, object ownerKey, object elementKey) {
-            Execute("INSERT INTO " + Q(LinkTable(m)) + " (" + Q(m.Name) + ", " + Q(m.AssociatedMember.Name) + ") VALUES (@p0, @p1)", elementKey, ownerKey);
+            Execute("INSERT INTO " + Quote(LinkTable(m)) + " (" + Quote(m.Name) + ", " + Quote(m.AssociatedMember.Name) + ") VALUES (@p0, @p1)", elementKey, ownerKey);
         }
 
         internal void RemoveLink(XPMemberInfo m, object ownerKey, object elementKey) {
-            Execute("DELETE FROM " + Q(LinkTable(m)) + " WHERE " + Q(m.Name) + " = @p0 AND " + Q(m.AssociatedMember.Name) + " = @p1", elementKey, ownerKey);
+            Execute("DELETE FROM " + Quote(LinkTable(m)) + " WHERE " + Quote(m.Name) + " = @p0 AND " + Quote(m.AssociatedMember.Name) + " = @p1", elementKey, ownerKey);
         }
 
         internal void Begin() { transaction = connection.BeginTransaction(); }

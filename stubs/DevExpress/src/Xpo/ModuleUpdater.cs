@@ -1,4 +1,4 @@
-// Stand-in for DevExpress XAF: the base of the modules' database updaters (written by DATA, namespace of APP).
+// Stand-in for DevExpress XAF: the base of the modules' database updaters.
 using System;
 using DevExpress.Xpo;
 

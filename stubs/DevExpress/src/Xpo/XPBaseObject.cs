@@ -87,8 +87,7 @@ namespace DevExpress.Xpo {
         }
 
         internal XPBaseCollection GetCollectionFor(XPMemberInfo member) {
-            XPBaseCollection c = FindCollection(member.Name);
-            return c ?? member.GetValue(this) as XPBaseCollection ?? GetCollection(member.Name);
+            return FindCollection(member.Name) ?? member.GetValue(this) as XPBaseCollection ?? GetCollection(member.Name);
         }
     }
 }

@@ -195,7 +195,7 @@ namespace DevExpress.Xpo {
     }
 
     public class XPCollection<T> : XPCollection, IList<T> where T : class {
-        public XPCollection(Session session) : this(session, (CriteriaOperator)null) { }
+        public XPCollection(Session session) : this(session, null) { }
         public XPCollection(Session session, CriteriaOperator criteria) : base(session, typeof(T), criteria) { }
         internal XPCollection(Session session, XPBaseObject owner, XPMemberInfo member) : base(session, typeof(T), owner, member) { }
 

@@ -83,8 +83,7 @@ namespace DevExpress.ExpressApp.Reports {
 
         // The objects of the data type, grouped by the GroupBy member's text (groups and rows in ascending order).
         internal List<ReportGroup> CreateDocument() {
-            XPClassInfo classInfo = DataClass;
-            List<object> objects = ObjectSpace.Session.GetObjects(classInfo.ClassType, null).Cast<object>().ToList();
+            List<object> objects = ObjectSpace.Session.GetObjects(DataClass.ClassType, null).Cast<object>().ToList();
             if (Columns.Count > 0) objects = objects.OrderBy(o => GetValue(o, Columns[0]), Comparer<object>.Create(Compare)).ToList();
             List<ReportGroup> groups = new List<ReportGroup>();
             foreach (IGrouping<string, object> group in objects.GroupBy(o => GroupBy == null ? "" : Format(GetValue(o, GroupBy)))

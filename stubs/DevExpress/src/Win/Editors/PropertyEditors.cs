@@ -12,9 +12,9 @@ using DevExpress.Xpo;
 using DevExpress.Xpo.Metadata;
 
 namespace DevExpress.ExpressApp.Win.Editors {
-    // Common part: the control's changes are written to the object at once unless the editor itself is reading.
+    // Common part: the control's changes are written to the object at once unless the editor itself is syncing.
     internal abstract class WinPropertyEditor : PropertyEditor {
-        private bool reading;
+        private bool syncing;
         protected WinPropertyEditor(Type objectType, DictionaryNode info) : base(objectType, info) { }
 
         internal Control WinControl { get { return (Control)Control; } }
@@ -23,21 +23,21 @@ namespace DevExpress.ExpressApp.Win.Editors {
 
         // While this editor writes (and ImmediatePostData re-reads the others) it does not re-read itself.
         protected void OnControlValueChanged() {
-            if (reading || Equals(GetControlValueCore(), PropertyValue)) return;
-            reading = true;
+            if (syncing || Equals(GetControlValueCore(), PropertyValue)) return;
+            syncing = true;
             try {
                 WriteValue();
             } finally {
-                reading = false;
+                syncing = false;
             }
         }
         protected override void ReadValueCore() {
-            if (reading) return;
-            reading = true;
+            if (syncing) return;
+            syncing = true;
             try {
                 ReadControl();
             } finally {
-                reading = false;
+                syncing = false;
             }
         }
         protected abstract void ReadControl();

@@ -69,10 +69,9 @@ namespace DevExpress.ExpressApp.Win.Templates.ActionControls {
             if (choice != null) {
                 ToolStripDropDownButton button = new ToolStripDropDownButton(caption, ImageLoader.Placeholder(16));
                 foreach (ChoiceActionItem item in choice.Items) {
-                    ChoiceActionItem current = item;
                     ToolStripMenuItem menuItem = new ToolStripMenuItem(item.Caption);
                     menuItem.Checked = choice.SelectedItem == item;
-                    menuItem.Click += delegate { WinApplication.Guarded(delegate { choice.DoExecute(current); }); };
+                    menuItem.Click += delegate { WinApplication.Guarded(delegate { choice.DoExecute(item); }); };
                     button.DropDownItems.Add(menuItem);
                 }
                 if (choice.SelectedItem != null) button.Text = caption + ": " + choice.SelectedItem.Caption;

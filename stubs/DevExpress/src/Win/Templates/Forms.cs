@@ -122,8 +122,8 @@ namespace DevExpress.ExpressApp.Win.Templates {
         protected override string Title {
             get {
                 string name = string.IsNullOrEmpty(App.ApplicationName) ? "XAF Application" : App.ApplicationName;
-                string view = base.Title;
-                return view.Length == 0 ? name : view + " - " + name;
+                string viewTitle = base.Title;
+                return viewTitle.Length == 0 ? name : viewTitle + " - " + name;
             }
         }
 
