@@ -28,7 +28,7 @@ namespace TMS.Module.Win
             this.CompanyAction.Caption = "Company";
             this.CompanyAction.Id = "CompanyAction";
             this.CompanyAction.ImageName = "Company";
-            this.CompanyAction.CustomizePopupWindowParams += new DevExpress.ExpressApp.Actions.CustomizePopupWindowParamsEventHandler(this.MySettingAction_CustomizePopupWindowParams);
+            this.CompanyAction.CustomizePopupWindowParams += new DevExpress.ExpressApp.Actions.CustomizePopupWindowParamsEventHandler(this.CompanyAction_CustomizePopupWindowParams);
         }
 
         #endregion

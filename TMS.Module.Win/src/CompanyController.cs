@@ -36,7 +36,7 @@ namespace TMS.Module.Win
             base.Dispose(disposing);
         }
 
-        private void MySettingAction_CustomizePopupWindowParams(object sender, CustomizePopupWindowParamsEventArgs e)
+        private void CompanyAction_CustomizePopupWindowParams(object sender, CustomizePopupWindowParamsEventArgs e)
         {
             // Each popup gets its own object space, so its edits are saved or dropped apart from
             // the calling view's changes.

@@ -35,13 +35,13 @@ namespace TMS.Module.Win {
             chart.ContextMenuStrip = new ContextMenuStrip();
             chart.ContextMenuStrip.Text = "Tasks";
             ToolStripMenuItem formWizardAction = new ToolStripMenuItem("Invoke Wizard", ImageLoader.Instance.GetImageInfo("MenuBar_ShowReportDesigner").Image);
-            formWizardAction.ShortcutKeys = ((Keys)(Keys.W | Keys.Control));
+            formWizardAction.ShortcutKeys = Keys.W | Keys.Control;
             formWizardAction.Click += delegate(object s, EventArgs args) { ShowWizard(chart); };
             ToolStripMenuItem formFilterAction = new ToolStripMenuItem("Specify Filter", ImageLoader.Instance.GetImageInfo("MenuBar_Filter").Image);
-            formFilterAction.ShortcutKeys = ((Keys)(Keys.F | Keys.Control));
+            formFilterAction.ShortcutKeys = Keys.F | Keys.Control;
             formFilterAction.Click += delegate(object s, EventArgs args) { ShowFilterForm(chart); };
             ToolStripMenuItem printPreviewAction = new ToolStripMenuItem("Show Preview", ImageLoader.Instance.GetImageInfo("MenuBar_PrintPreview").Image);
-            printPreviewAction.ShortcutKeys = ((Keys)(Keys.P | Keys.Control));
+            printPreviewAction.ShortcutKeys = Keys.P | Keys.Control;
             printPreviewAction.Click += delegate(object s, EventArgs args) { ShowPrintPreview(chart); };
             chart.ContextMenuStrip.Items.AddRange(new ToolStripMenuItem[] { formWizardAction, formFilterAction, printPreviewAction });
             chart.Legend.Visible = false;
@@ -79,7 +79,7 @@ namespace TMS.Module.Win {
                 dlgButton.Text = "Accept";
                 dlgButton.Dock = DockStyle.Bottom;
                 dlgButton.Click += delegate(object s, EventArgs args) {
-                    ((MultilineTitle)chart.Titles[1]).Lines = new string[] { filter.FilterString };
+                    chart.Titles[1].Lines = new string[] { filter.FilterString };
                     filter.ApplyFilter();
                     form.Close();
                     Refresh();

@@ -59,11 +59,11 @@ namespace TMS.Module.Win
                 NavBarControl navBar = null;
                 // The cast throws if the template does not implement IFrameTemplate. Every
                 // NavBarControl found among the containers is restyled, not only the first.
-                foreach (object type in ((DevExpress.ExpressApp.Templates.IFrameTemplate)Window.Template).GetContainers())
+                foreach (object container in ((DevExpress.ExpressApp.Templates.IFrameTemplate)Window.Template).GetContainers())
                 {
-                    if (type is NavBarControl)
+                    if (container is NavBarControl)
                     {
-                        navBar = (NavBarControl)type;
+                        navBar = (NavBarControl)container;
                         navBar.PaintStyleKind = DevExpress.XtraNavBar.NavBarViewKind.NavigationPane;
                         // Only the groups present at this point get large icons. Groups added
                         // later keep their own style until the template changes again.

@@ -14,7 +14,7 @@ namespace TMS.Module.Win
             RegisterActions(components);
         }
 
-        private void NewPerfReviewWizardController_Activated(object sender, EventArgs e)
+        private void NewAppraisalWizardController_Activated(object sender, EventArgs e)
         {
             NewPerfReviewWizardAction.Active.SetItemValue("ObjectType",
                            View.ObjectType == typeof(TMS.Module.Performance.Appraisals.Appraisal));
@@ -44,7 +44,7 @@ namespace TMS.Module.Win
             this.NewPerfReviewWizardAction.Caption = "New Performance Review Wizard";
             this.NewPerfReviewWizardAction.Id = "NewPerfReviewWizardAction";
             this.NewPerfReviewWizardAction.Execute += new DevExpress.ExpressApp.Actions.SimpleActionExecuteEventHandler(this.NewPerfReviewWizardAction_Execute);
-            this.Activated +=new EventHandler(NewPerfReviewWizardController_Activated);
+            this.Activated +=new EventHandler(NewAppraisalWizardController_Activated);
         }
         #endregion
         private SimpleAction NewPerfReviewWizardAction;

@@ -190,17 +190,17 @@ namespace TMS.Tests {
             Assert.Equal(6, appraisal.TotalRating);
             uow.CommitChanges();
 
-            UnitOfWork second2 = new UnitOfWork(Open());
-            Appraisal loaded = second2.GetObjectByKey<Appraisal>(appraisal.Oid);
+            UnitOfWork secondUow = new UnitOfWork(Open());
+            Appraisal loaded = secondUow.GetObjectByKey<Appraisal>(appraisal.Oid);
             Assert.Equal(6, loaded.TotalRating);
             Assert.Equal(2, loaded.RatingsCount);
-            Assert.Empty(second2.GetObjectsToSave());
-            loaded.AppraisalResults.Add(new AppraisalResult(second2) { Rating = 5 });
+            Assert.Empty(secondUow.GetObjectsToSave());
+            loaded.AppraisalResults.Add(new AppraisalResult(secondUow) { Rating = 5 });
             Assert.Equal(11, loaded.TotalRating);
             Assert.Equal(3, loaded.RatingsCount);
-            ((AppraisalResult)loaded.AppraisalResults[0]).Rating = 1;
+            loaded.AppraisalResults[0].Rating = 1;
             Assert.Equal(8, loaded.TotalRating);
-            second2.CommitChanges();
+            secondUow.CommitChanges();
 
             Appraisal third = new Session(Open()).GetObjectByKey<Appraisal>(appraisal.Oid);
             Assert.Equal(8, third.TotalRating);
@@ -264,7 +264,7 @@ namespace TMS.Tests {
         }
 
         [Fact]
-        public void OddButMeantMappingsWork() {
+        public void PlanLinkSuccessionRenameDocumentUriAndDefaultSessionWork() {
             UnitOfWork uow = new UnitOfWork(Open());
             Competence java = new Competence(uow) { Name = "Java" };
             CompetenceDevelopmentPlan plan = new CompetenceDevelopmentPlan(uow) { Title = "Learn", Competence = java };

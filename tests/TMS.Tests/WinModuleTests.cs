@@ -92,7 +92,7 @@ namespace TMS.Tests {
 
         private static T Editor<T>(Form popup, string property) where T : Control {
             Window window = (Window)typeof(DevExpress.ExpressApp.Win.Templates.WindowForm).GetField("Window", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(popup);
-            return (T)((PropertyEditor)((DetailView)window.View).FindItem(property)).Control;
+            return (T)((DetailView)window.View).FindItem(property).Control;
         }
 
         internal static void ClickButton(Control root, string text) {
