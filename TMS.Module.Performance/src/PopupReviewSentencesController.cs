@@ -20,7 +20,7 @@ namespace TMS.Module.Performance
         /// The popup action is offered only in views of AppraisalResult.
         /// </summary>
         private void PopupReviewSentencesController_Activated(object sender, EventArgs e) {
-            (ShowReviewSentencesAction as ActionBase).Active.SetItemValue("ObjectType", View.ObjectType == typeof(TMS.Module.Performance.Appraisals.AppraisalResult));
+            ShowReviewSentencesAction.Active.SetItemValue("ObjectType", View.ObjectType == typeof(TMS.Module.Performance.Appraisals.AppraisalResult));
         }
 
         /// <summary>

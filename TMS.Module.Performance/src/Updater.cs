@@ -240,7 +240,7 @@ namespace TMS.Module.Performance {
         xafReport.ReportName = reportName;
         // The report gets its own unit of work on the same data layer, so loading its layout does
         // not place objects in the updater's session.
-        xafReport.ObjectSpace = new ObjectSpace(new UnitOfWork(Session.DataLayer), new XpoTypesInfoAdapter(((IXPDictionaryProvider)Session.DataLayer).Dictionary));
+        xafReport.ObjectSpace = new ObjectSpace(new UnitOfWork(Session.DataLayer), new XpoTypesInfoAdapter(Session.DataLayer.Dictionary));
 
         // The resource name is the namespace prefix plus the exact report name plus ".repx". A
         // renamed report string must match the embedded file name, or the stream is null.

@@ -219,9 +219,9 @@ namespace TMS.Module.Recruitment {
         /// is left untouched, so layout edits made in the database survive updates.
         /// </summary>
         private void CreateReport(string reportName) {
-            ReportData candidatesDataReport = Session.FindObject<ReportData>(new BinaryOperator("Name", reportName));
-            if (candidatesDataReport == null) {
-                candidatesDataReport = new ReportData(Session);
+            ReportData reportData = Session.FindObject<ReportData>(new BinaryOperator("Name", reportName));
+            if (reportData == null) {
+                reportData = new ReportData(Session);
                 XafReport report = new XafReport();
                 report.ReportName = reportName;
 
@@ -235,8 +235,8 @@ namespace TMS.Module.Recruitment {
                 using (System.IO.Stream layout = this.GetType().Assembly.GetManifestResourceStream("TMS.Module.Recruitment.EmbeddedReports." + reportName + ".repx")) {
                     report.LoadLayout(layout);
                 }
-                candidatesDataReport.SaveXtraReport(report);
-                candidatesDataReport.Save();
+                reportData.SaveXtraReport(report);
+                reportData.Save();
             }
         }
     }

@@ -72,15 +72,15 @@ namespace TMS.Module.Semantic {
             
             Store store = Store.Create ("sqlite:rdf:data source=tms.db3");
             // Each employee becomes a foaf:Person of its own, identified by the employee's key.
-            string employees = "http://www.example.org/employees/";
+            string employeeUriBase = "http://www.example.org/employees/";
             
             // This loop allows us to insert a collection of employees into the rdf store
             XPCollection emp = new XPCollection(os.Session, typeof(Employee));
             foreach(Employee employee in emp) {
-                Entity me = employees + employee.Oid;
-                store.Add(new Statement (me, rdftype, foafPerson));
+                Entity person = employeeUriBase + employee.Oid;
+                store.Add(new Statement (person, rdftype, foafPerson));
                 // The full name is stored as a plain literal, one name statement per person.
-                store.Add(new Statement (me, foafname, (Literal)employee.FullName) );
+                store.Add(new Statement (person, foafname, (Literal)employee.FullName) );
             }
             string title = "Import RDF";
             string msg = "Data imported successfully into triple store.";

@@ -124,7 +124,7 @@ namespace TMS.Module.Succession
                 // The report gets its own unit of work over the same data layer and a types info
                 // built from the XPO dictionary, so it can bind to persistent types during the
                 // update.
-                report.ObjectSpace = new ObjectSpace(new UnitOfWork(Session.DataLayer), new XpoTypesInfoAdapter(((IXPDictionaryProvider)Session.DataLayer).Dictionary));
+                report.ObjectSpace = new ObjectSpace(new UnitOfWork(Session.DataLayer), new XpoTypesInfoAdapter(Session.DataLayer.Dictionary));
 
                 // Resource name is namespace, folder, report name and extension, e.g.
                 // "TMS.Module.Succession.EmbeddedReports.Succession - Employee Succession Plan

@@ -8,8 +8,8 @@ using DevExpress.Persistent.BaseImpl;
 
 namespace TMS.Module.Performance.Appraisals {
   /// <summary>
-  /// Although the file name suggests a question, the class stores a sentence keyed by category and
-  /// an integer rating. Nothing here ties Rating to the ReviewRatingResult points.
+  /// Stores a sentence keyed by category and an integer rating. Nothing here ties Rating to the
+  /// ReviewRatingResult points.
   /// </summary>
   [NavigationItem("Performance")]
   [DefaultClassOptions]
