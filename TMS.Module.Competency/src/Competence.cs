@@ -66,7 +66,7 @@ namespace TMS.Module.Competency {
         }
 
         /// <summary>
-        /// Looks up the current security user in this session on the first save. If no user is
+        /// Records the current security user of this session on the first save. If no user is
         /// found, for example during a database update, the existing value is kept.
         /// </summary>
         protected override void OnSaving()

@@ -11,15 +11,15 @@ using DevExpress.ExpressApp.SystemModule;
 using System.Collections.ObjectModel;
 
 namespace TMS.Module.EmployeeProfile {
+	/// <summary>
+	/// Employee extends the Person base class with pay, employment, termination, region and
+	/// rating details, plus one-to-many collections for the profile records below.
+	/// </summary>
 	[DefaultClassOptions]
 	[DefaultProperty("FullName")]
 	[NavigationItem("Employees")]
 	[ChartsArgumentValue(Argument = "FullName", Value = "Rating")]
 	public class Employee : Person {
-		/// <summary>
-		/// Employee extends the Person base class with pay, employment, termination, region and
-		/// rating details, plus one-to-many collections for the profile records below.
-		/// </summary>
 		string sSNo;
 		// Fields...
         private SubRegionObject fRegionId;

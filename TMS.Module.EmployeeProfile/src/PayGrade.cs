@@ -34,8 +34,7 @@ namespace TMS.Module.EmployeeProfile {
         }
 
         /// <summary>
-        /// Unlike the other business objects, this constructor sits after the properties; order has
-        /// no effect.
+        /// This constructor sits after the properties; order has no effect.
         /// </summary>
         public PayGrade(Session session) : base(session) { }
 

@@ -18,9 +18,9 @@ using TMS.Module.EmployeeProfile;
 using Xunit;
 
 namespace TMS.Tests {
-    public class VisTests : IClassFixture<HeadlessFixture> {
+    public class ChartAndReportTests : IClassFixture<HeadlessFixture> {
         readonly HeadlessApplication app;
-        public VisTests(HeadlessFixture fixture) {
+        public ChartAndReportTests(HeadlessFixture fixture) {
             app = fixture.App;
         }
 
